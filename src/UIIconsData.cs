@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class UIIconsData : Singleton<UIIconsData>
+{
+    public Texture[] cueBallsTextures;
+    public Material cueBallMaterial;
+    public Material[] ballsMaterials;
+}

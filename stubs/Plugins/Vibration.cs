@@ -1,0 +1,20 @@
+// Stand-in for the device's haptics plugin: a vibration is logged.
+using UnityEngine;
+
+namespace TapticPlugin
+{
+    public enum ImpactFeedback
+    {
+        Light,
+        Medium,
+        Heavy
+    }
+}
+
+public static class Vibration
+{
+    public static void Vibrate(TapticPlugin.ImpactFeedback feedback)
+    {
+        Debug.Log("haptic: " + feedback);
+    }
+}

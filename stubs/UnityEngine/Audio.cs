@@ -1,0 +1,48 @@
+// Stand-in for the Unity engine: AudioClip and AudioSource that record what was played.
+namespace UnityEngine
+{
+    public class AudioClip : Object
+    {
+    }
+
+    public class AudioSource : Behaviour
+    {
+        public float volume { get; set; } = 1f;
+
+        public float pitch { get; set; } = 1f;
+
+        public AudioClip clip { get; set; }
+
+        public bool loop { get; set; }
+
+        public bool mute { get; set; }
+
+        public bool isPlaying { get; private set; }
+
+        public AudioClip LastOneShot { get; private set; }
+
+        public int OneShotCount { get; private set; }
+
+        public void Play()
+        {
+            isPlaying = true;
+        }
+
+        public void Stop()
+        {
+            isPlaying = false;
+        }
+
+        public void PlayOneShot(AudioClip clip)
+        {
+            if (Object.IsNull(clip))
+            {
+                Debug.LogWarning("PlayOneShot was called with a null AudioClip.");
+                return;
+            }
+            LastOneShot = clip;
+            OneShotCount++;
+            Debug.Log("sfx: " + clip.name);
+        }
+    }
+}

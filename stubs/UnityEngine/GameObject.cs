@@ -1,0 +1,177 @@
+// Stand-in for the Unity engine: GameObject with components, tags and active state.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public sealed class GameObject : Object
+    {
+        internal readonly List<Component> m_Components = new List<Component>();
+        internal bool m_ActiveSelf = true;
+        private Transform m_Transform;
+        private string m_Tag = "Untagged";
+
+        public GameObject() : this("New Game Object")
+        {
+        }
+
+        public GameObject(string name, params Type[] components)
+            : this(name, HasRectTransform(components) ? new RectTransform() : new Transform())
+        {
+            Engine.RegisterObject(this);
+            Engine.RegisterComponent(m_Transform);
+            if (components == null)
+            {
+                return;
+            }
+            foreach (Type type in components)
+            {
+                if (!typeof(Transform).IsAssignableFrom(type))
+                {
+                    AddComponent(type);
+                }
+            }
+        }
+
+        internal GameObject(string name, Transform transform)
+        {
+            this.name = name;
+            m_Transform = transform;
+            transform.m_GameObject = this;
+            m_Components.Add(transform);
+        }
+
+        private static bool HasRectTransform(Type[] components)
+        {
+            return components != null && Array.IndexOf(components, typeof(RectTransform)) >= 0;
+        }
+
+        public Transform transform
+        {
+            get { return m_Transform; }
+        }
+
+        public bool activeSelf
+        {
+            get { return m_ActiveSelf; }
+        }
+
+        public bool activeInHierarchy
+        {
+            get
+            {
+                if (m_Destroyed || m_Dying || !m_ActiveSelf)
+                {
+                    return false;
+                }
+                Transform parent = m_Transform.m_Parent;
+                return parent == null || parent.gameObject.activeInHierarchy;
+            }
+        }
+
+        public string tag
+        {
+            get { return m_Tag; }
+            set { m_Tag = value; }
+        }
+
+        public bool CompareTag(string tag)
+        {
+            return m_Tag == tag;
+        }
+
+        public void SetActive(bool value)
+        {
+            if (m_ActiveSelf == value)
+            {
+                return;
+            }
+            m_ActiveSelf = value;
+            Engine.RefreshHierarchy(this);
+        }
+
+        public T AddComponent<T>() where T : Component
+        {
+            return (T)AddComponent(typeof(T));
+        }
+
+        public Component AddComponent(Type componentType)
+        {
+            if (componentType == null || !typeof(Component).IsAssignableFrom(componentType) || componentType.IsAbstract)
+            {
+                throw new ArgumentException("Cannot add component of type " + componentType);
+            }
+            if (typeof(Transform).IsAssignableFrom(componentType))
+            {
+                if (componentType == typeof(RectTransform) && !(m_Transform is RectTransform))
+                {
+                    SwapToRectTransform();
+                }
+                return m_Transform;
+            }
+            foreach (RequireComponent require in componentType.GetCustomAttributes(typeof(RequireComponent), true))
+            {
+                if (GetComponent(require.m_Type) == null)
+                {
+                    AddComponent(require.m_Type);
+                }
+            }
+            Component component = (Component)Activator.CreateInstance(componentType, true);
+            component.m_GameObject = this;
+            m_Components.Add(component);
+            Engine.RegisterComponent(component);
+            Engine.Sync(component);
+            return component;
+        }
+
+        private void SwapToRectTransform()
+        {
+            Transform old = m_Transform;
+            RectTransform rect = new RectTransform();
+            rect.m_GameObject = this;
+            rect.localPosition = old.localPosition;
+            rect.localRotation = old.localRotation;
+            rect.localScale = old.localScale;
+            rect.m_Parent = old.m_Parent;
+            if (old.m_Parent != null)
+            {
+                int index = old.m_Parent.m_Children.IndexOf(old);
+                old.m_Parent.m_Children[index] = rect;
+            }
+            foreach (Transform child in old.m_Children)
+            {
+                child.m_Parent = rect;
+                rect.m_Children.Add(child);
+            }
+            old.m_Children.Clear();
+            old.m_Destroyed = true;
+            m_Components[m_Components.IndexOf(old)] = rect;
+            m_Transform = rect;
+            Engine.RegisterComponent(rect);
+        }
+
+        public T GetComponent<T>()
+        {
+            foreach (Component component in m_Components)
+            {
+                if (component is T match && !component.m_Destroyed)
+                {
+                    return match;
+                }
+            }
+            return default(T);
+        }
+
+        public Component GetComponent(Type type)
+        {
+            foreach (Component component in m_Components)
+            {
+                if (type.IsInstanceOfType(component) && !component.m_Destroyed)
+                {
+                    return component;
+                }
+            }
+            return null;
+        }
+    }
+}

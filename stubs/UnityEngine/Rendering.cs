@@ -1,0 +1,183 @@
+// Stand-in for the Unity engine: Camera, Canvas, materials, textures, renderers and particle systems as plain holders.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Camera : Behaviour
+    {
+        public float fieldOfView { get; set; } = 60f;
+
+        public Color backgroundColor { get; set; } = Color.black;
+
+        public static Camera main
+        {
+            get
+            {
+                foreach (Component component in Engine.s_Components)
+                {
+                    if (component is Camera camera && !camera.m_Destroyed && camera.enabled
+                        && camera.gameObject.activeInHierarchy && camera.gameObject.CompareTag("MainCamera"))
+                    {
+                        return camera;
+                    }
+                }
+                return null;
+            }
+        }
+    }
+
+    [RequireComponent(typeof(RectTransform))]
+    public class Canvas : Behaviour
+    {
+        public Camera worldCamera { get; set; }
+    }
+
+    public class Shader : Object
+    {
+    }
+
+    public class Texture : Object
+    {
+    }
+
+    public class Sprite : Object
+    {
+    }
+
+    public class Material : Object
+    {
+        private readonly Dictionary<string, Texture> m_Textures = new Dictionary<string, Texture>();
+        private readonly Dictionary<string, Color> m_Colors = new Dictionary<string, Color>();
+
+        public Material(Shader shader)
+        {
+            this.shader = shader;
+            m_Colors["_Color"] = Color.white;
+        }
+
+        public Material(Material source)
+        {
+            name = source.name;
+            shader = source.shader;
+            m_Textures = new Dictionary<string, Texture>(source.m_Textures);
+            m_Colors = new Dictionary<string, Color>(source.m_Colors);
+        }
+
+        public Shader shader { get; set; }
+
+        public Color color
+        {
+            get { return GetColor("_Color"); }
+            set { SetColor("_Color", value); }
+        }
+
+        public Texture mainTexture
+        {
+            get { return GetTexture("_MainTex"); }
+            set { SetTexture("_MainTex", value); }
+        }
+
+        public void SetTexture(string name, Texture value)
+        {
+            m_Textures[name] = value;
+        }
+
+        public Texture GetTexture(string name)
+        {
+            return m_Textures.TryGetValue(name, out Texture texture) ? texture : null;
+        }
+
+        public void SetColor(string name, Color value)
+        {
+            m_Colors[name] = value;
+        }
+
+        public Color GetColor(string name)
+        {
+            return m_Colors.TryGetValue(name, out Color value) ? value : Color.clear;
+        }
+
+        internal override Object CloneAsset()
+        {
+            return new Material(this) { name = name + "(Clone)" };
+        }
+    }
+
+    public class Renderer : Component
+    {
+        public Material sharedMaterial { get; set; }
+
+        public Material material
+        {
+            get { return sharedMaterial; }
+            set { sharedMaterial = value; }
+        }
+    }
+
+    public class MeshRenderer : Renderer
+    {
+    }
+
+    public class SpriteRenderer : Renderer
+    {
+        public Color color { get; set; } = Color.white;
+
+        public Sprite sprite { get; set; }
+    }
+
+    public class TrailRenderer : Renderer
+    {
+        public void Clear()
+        {
+        }
+    }
+
+    public class ParticleSystem : Component
+    {
+        public bool isPlaying { get; private set; }
+
+        public Color startColor { get; set; } = Color.white;
+
+        public void Play()
+        {
+            Play(true);
+        }
+
+        public void Play(bool withChildren)
+        {
+            SetPlaying(withChildren, true);
+        }
+
+        public void Stop()
+        {
+            SetPlaying(true, false);
+        }
+
+        private void SetPlaying(bool withChildren, bool playing)
+        {
+            isPlaying = playing;
+            if (withChildren)
+            {
+                foreach (Transform child in transform.m_Children)
+                {
+                    SetPlayingBelow(child, playing);
+                }
+            }
+        }
+
+        private static void SetPlayingBelow(Transform node, bool playing)
+        {
+            foreach (Component component in node.gameObject.m_Components)
+            {
+                if (component is ParticleSystem system)
+                {
+                    system.isPlaying = playing;
+                }
+            }
+            foreach (Transform child in node.m_Children)
+            {
+                SetPlayingBelow(child, playing);
+            }
+        }
+    }
+}
