@@ -105,7 +105,7 @@ public class Player
     }
 
     /// <summary>
-    /// The board as the scene's objects stand: C cue ball, o ball, # hurdle, * gem, . cell; the
+    /// The board as the scene's objects stand: C cue ball, o ball, # hurdle, * gem, + lit tile, . cell; the
     /// border shows open pockets as O.
     /// </summary>
     public char[,] Board()
@@ -120,6 +120,7 @@ public class Player
             }
         }
         GameControllerRefs refs = Scene.GameRefs.gameControllerRefs;
+        Mark(board, refs.TilesContainer, '+', t => t.GetComponent<SpriteRenderer>().color.a > 0);
         Mark(board, refs.hurdlesContainer, '#', t => true);
         Mark(board, refs.bonusGemsContainer, '*', t => t.GetComponent<GemEventHandler>() != null);
         Mark(board, refs.ballContrainer, 'o', t => t.localScale.x > 0.5f && t.localPosition.y > -0.5f && t.gameObject != refs.cueBall);

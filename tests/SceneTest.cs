@@ -44,6 +44,19 @@ public abstract class SceneTest
         Player.Wait(1f);
     }
 
+    /// <summary>
+    /// Plays the stage's own solution, a swipe a second, and waits for the next stage to come in.
+    /// </summary>
+    protected void SolveStage()
+    {
+        foreach (int direction in GamePlayData.CurrenLevelModel.ballPotDirectionList)
+        {
+            Player.Swipe((Direction)direction);
+            Player.Wait(1f);
+        }
+        Player.Wait(1f);
+    }
+
     protected string Row(int row)
     {
         char[,] board = Player.Board();
