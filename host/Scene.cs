@@ -99,7 +99,7 @@ public class Scene
         refs.pocketCoinPrefab = Child("PocketCoin", m_Prefabs).gameObject;
         refs.hurdlePrefab = Child("Hurdle", m_Prefabs).gameObject;
         refs.glowTilePrefab = Child("GlowTile", m_Prefabs).gameObject;
-        refs.glowTilePrefab.AddComponent<SpriteRenderer>();
+        refs.glowTilePrefab.AddComponent<SpriteRenderer>().color = Color.clear;
 
         refs.simpleTablesPrefab = Tables("SimpleTable", 3);
         refs.bossTablesPrefab = Tables("BossTable", 2);
