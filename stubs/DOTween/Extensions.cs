@@ -5,6 +5,25 @@ using UnityEngine.UI;
 
 namespace DG.Tweening
 {
+    public static class TweenExtensions
+    {
+        public static void Kill(this Tween tween, bool complete = false)
+        {
+            if (tween != null)
+            {
+                tween.KillNow(complete);
+            }
+        }
+
+        public static void Complete(this Tween tween)
+        {
+            if (tween != null)
+            {
+                tween.CompleteNow();
+            }
+        }
+    }
+
     public static class TweenSettingsExtensions
     {
         public static T SetEase<T>(this T tween, Ease ease) where T : Tween

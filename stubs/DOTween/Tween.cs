@@ -63,7 +63,7 @@ namespace DG.Tweening
             }
         }
 
-        public void Kill(bool complete = false)
+        internal void KillNow(bool complete)
         {
             if (killed)
             {
@@ -71,12 +71,12 @@ namespace DG.Tweening
             }
             if (complete)
             {
-                Complete();
+                CompleteNow();
             }
             killed = true;
         }
 
-        public void Complete()
+        internal void CompleteNow()
         {
             if (killed || owner != null)
             {
