@@ -65,7 +65,6 @@ public class Player
             return false;
         }
         button.onClick.Invoke();
-        Engine.Step(FrameTime);
         return true;
     }
 
@@ -187,12 +186,12 @@ public class Player
         Color turf = Scene.Zoning.m_TableTruffMaterials[0].GetColor("_Color");
         text.AppendLine(string.Format(CultureInfo.InvariantCulture, "camera fov {0:0.0} z {1:0.00}, ui fov {2:0.0}, background {3}, turf {4}", Scene.MainCamera.fieldOfView, Scene.MainCamera.transform.position.z, Scene.UICamera.fieldOfView, ColorText(background), ColorText(turf)));
         AudioSource music = Scene.GameRefs.soundRefs.bgMusicAudioSource;
-        text.AppendLine("music: " + (music.isPlaying ? "playing " + music.clip.name : "stopped") + ", bottom buttons at " + hud.bottomButtonContainer.anchoredPosition.y.ToString(CultureInfo.InvariantCulture));
+        text.AppendLine("music: " + (music.isPlaying ? "playing " + music.clip.name : "stopped") + ", bottom buttons at " + hud.bottomButtonContainer.anchoredPosition.y.ToString(CultureInfo.InvariantCulture) + ", cue ball " + Scene.CueBallMaterial.GetTexture("_MainTex").name);
 
         CueBallSkinsViewRefs shop = UnityEngine.Object.FindObjectOfType<CueBallSkinsViewRefs>();
         if (shop != null)
         {
-            text.AppendLine("shop: price " + shop.m_PriceText.text + ", buttons: " + string.Join(" ", new[] { "buy", "use", "close" }.Where(n => FindButton(n) != null)) + (IsShown(shop.m_UsingPanel.gameObject) ? ", in use" : "") + (IsShown(shop.m_FloaterText.gameObject) ? ", not enough gems" : ""));
+            text.AppendLine("shop: preview " + shop.m_ShowcaseBall.m_Materials[0].GetTexture("_MainTex").name + " " + shop.m_ShowcaseBall.m_Materials[0].shader.name + ", price " + shop.m_PriceText.text + ", buttons: " + string.Join(" ", new[] { "buy", "use", "close" }.Where(n => FindButton(n) != null)) + (IsShown(shop.m_UsingPanel.gameObject) ? ", in use" : "") + (IsShown(shop.m_FloaterText.gameObject) ? ", not enough gems" : ""));
             for (int i = 0; i < shop.m_CueBallCardsContainer.childCount; i++)
             {
                 CueBallSkinsCardViewRefs card = shop.m_CueBallCardsContainer.GetChild(i).GetComponent<CueBallSkinsCardViewRefs>();
