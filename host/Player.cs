@@ -185,8 +185,12 @@ public class Player
         Color background = Scene.MainCamera.backgroundColor;
         Color turf = Scene.Zoning.m_TableTruffMaterials[0].GetColor("_Color");
         text.AppendLine(string.Format(CultureInfo.InvariantCulture, "camera fov {0:0.0} z {1:0.00}, ui fov {2:0.0}, background {3}, turf {4}", Scene.MainCamera.fieldOfView, Scene.MainCamera.transform.position.z, Scene.UICamera.fieldOfView, ColorText(background), ColorText(turf)));
+        if (IsShown(Scene.Cursor.gameObject))
+        {
+            text.AppendLine(string.Format(CultureInfo.InvariantCulture, "cursor at ({0:0}, {1:0})", Scene.Cursor.transform.position.x, Scene.Cursor.transform.position.y));
+        }
         AudioSource music = Scene.GameRefs.soundRefs.bgMusicAudioSource;
-        text.AppendLine("music: " + (music.isPlaying ? "playing " + music.clip.name : "stopped") + ", bottom buttons at " + hud.bottomButtonContainer.anchoredPosition.y.ToString(CultureInfo.InvariantCulture) + ", cue ball " + Scene.CueBallMaterial.GetTexture("_MainTex").name);
+        text.AppendLine("music: " + (music.isPlaying ? "playing " + music.clip.name : "stopped") + ", bottom buttons lifted " + hud.bottomButtonContainer.offsetMin.y.ToString(CultureInfo.InvariantCulture) + ", cue ball " + Scene.CueBallMaterial.GetTexture("_MainTex").name);
 
         CueBallSkinsViewRefs shop = UnityEngine.Object.FindObjectOfType<CueBallSkinsViewRefs>();
         if (shop != null)

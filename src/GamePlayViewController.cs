@@ -289,5 +289,8 @@ public class GamePlayViewController : BaseController
 
 	public void ManagerBannerAdSpace (bool isBannerShowing, float height)
 	{
+		Vector2 bottomPosition = isBannerShowing ? Vector2.up * height : Vector2.zero;
+		refs.bottomButtonContainer.offsetMin = bottomPosition;
+		refs.bottomButtonContainer.offsetMax = bottomPosition;
 	}
 }

@@ -96,6 +96,13 @@ public class SoundController : Singleton<SoundController> {
 
 	public void PlayMusic (Music type)
 	{
+		if (musicState) {
+			refs.bgMusicAudioSource.clip = GetMusicAudioClip (type);
+			refs.bgMusicAudioSource.loop = true;
+			refs.bgMusicAudioSource.Play ();
+		} else {
+			refs.bgMusicAudioSource.Stop ();
+		}
 	}
 
 	AudioClip GetMusicAudioClip (Music type)

@@ -109,7 +109,7 @@ public class ZoningController : Singleton<ZoningController>
 	/// <returns>The tile glow color.</returns>
 	public Color GetTileGlowColor()
 	{
-		return Color.white;
+		return m_ZoningView.GetZoneGlowColor(GamePlayData.CurrenLevelModel.tableId);
 	}
 
 	/// <summary>

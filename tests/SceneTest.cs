@@ -24,9 +24,10 @@ public abstract class SceneTest
     /// <summary>
     /// Builds the scene again, as a restart of the game, keeping the saved prefs.
     /// </summary>
-    protected void StartScene()
+    protected void StartScene(int width = 1080, int height = 1920)
     {
         Engine.Reset();
+        Screen.SetResolution(width, height, true);
         foreach (FieldInfo field in typeof(EventManager).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
         {
             if (typeof(Delegate).IsAssignableFrom(field.FieldType))
