@@ -4,13 +4,6 @@ using Xunit;
 
 public class BossBonusTests : SceneTest
 {
-    private void StartAtLevel(int level)
-    {
-        DatabaseManager.SetInt(GameConstants.CurrentLevel, level);
-        StartScene();
-        StartPlay();
-    }
-
     [Fact]
     public void HurdleStopsBallOnLastFreeCellBeforeIt()
     {

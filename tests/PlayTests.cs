@@ -29,8 +29,7 @@ public class PlayTests : SceneTest
     public void BallsInLineShiftAsChain()
     {
         StartPlay();
-        SolveStage();
-        SolveStage();
+        PlayToStage(3);
 
         Player.Swipe(Direction.Up);
         Player.Wait(1f);
@@ -44,10 +43,7 @@ public class PlayTests : SceneTest
     public void ClosedPocketSlidesFarthestBallToEdge()
     {
         StartPlay();
-        for (int stage = 1; stage < 4; stage++)
-        {
-            SolveStage();
-        }
+        PlayToStage(4);
         Assert.Equal("..Co.", Row(0));
 
         Player.Swipe(Direction.Right);
@@ -61,16 +57,47 @@ public class PlayTests : SceneTest
     public void NoBallInLineBouncesCueBallBack()
     {
         StartPlay();
-        for (int stage = 1; stage < 4; stage++)
-        {
-            SolveStage();
-        }
+        PlayToStage(4);
 
         Player.Swipe(Direction.Left);
         Player.Wait(1f);
 
         Assert.Equal("..Co.", Row(0));
         Assert.Equal("WrongMove", Sfx.LastOneShot.name);
+    }
+
+    [Fact]
+    public void PottedBallGoesToDispenserUntilItIsHidden()
+    {
+        StartPlay();
+        PlayToStage(2);
+        Player.Swipe(Direction.Up);
+        Player.Wait(1f);
+
+        BallRefs released = Assert.Single(ReleasedBalls());
+        Assert.Equal(GamePlayData.CurrentTableRefs.leftPocketPotPosition.position, released.transform.position);
+
+        Player.Swipe(Direction.Left);
+        Player.Wait(2f);
+        GamePlayController.Instance.ShowDispenser(false);
+        Assert.False(GamePlayData.CurrentTableRefs.rods.activeSelf);
+        Player.Swipe(Direction.Up);
+        Player.Wait(1f);
+
+        Assert.Empty(ReleasedBalls());
+    }
+
+    private System.Collections.Generic.IEnumerable<BallRefs> ReleasedBalls()
+    {
+        Transform balls = Player.Scene.GameRefs.gameControllerRefs.ballContrainer;
+        for (int i = 0; i < balls.childCount; i++)
+        {
+            BallRefs ball = balls.GetChild(i).GetComponent<BallRefs>();
+            if (!ball.ballRB.isKinematic)
+            {
+                yield return ball;
+            }
+        }
     }
 
     [Fact]

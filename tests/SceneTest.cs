@@ -45,6 +45,24 @@ public abstract class SceneTest
         Player.Wait(1f);
     }
 
+    protected void StartAtLevel(int level)
+    {
+        DatabaseManager.SetInt(GameConstants.CurrentLevel, level);
+        StartScene();
+        StartPlay();
+    }
+
+    /// <summary>
+    /// Solves the stages before the given one.
+    /// </summary>
+    protected void PlayToStage(int stage)
+    {
+        while (GamePlayData.CurrentStage < stage)
+        {
+            SolveStage();
+        }
+    }
+
     /// <summary>
     /// Plays the stage's own solution, a swipe a second, and waits for the next stage to come in.
     /// </summary>

@@ -47,9 +47,7 @@ public class SkipLevelTests : SceneTest
             {
                 continue;
             }
-            DatabaseManager.SetInt(GameConstants.CurrentLevel, level);
-            StartScene();
-            StartPlay();
+            StartAtLevel(level);
             for (int stage = 1; stage <= GameConstants.stagesPerLevel; stage++)
             {
                 Assert.Equal(stage, GamePlayData.CurrentStage);

@@ -23,10 +23,7 @@ public class UndoTests : SceneTest
     public void ResetRewindsEveryMoveOfTheStage()
     {
         StartPlay();
-        for (int stage = 1; stage < 4; stage++)
-        {
-            SolveStage();
-        }
+        PlayToStage(4);
         string[] start = { Row(0), Row(2), Row(3) };
         Player.Swipe(Direction.Right);
         Player.Wait(1f);
