@@ -7,11 +7,11 @@ namespace DG.Tweening
 {
     public static class TweenExtensions
     {
-        public static void Kill(this Tween tween, bool complete = false)
+        public static void Kill(this Tween tween)
         {
             if (tween != null)
             {
-                tween.KillNow(complete);
+                tween.killed = true;
             }
         }
 
@@ -19,7 +19,8 @@ namespace DG.Tweening
         {
             if (tween != null)
             {
-                tween.CompleteNow();
+                tween.Goto(tween.FullDuration);
+                tween.killed = true;
             }
         }
     }
@@ -28,10 +29,7 @@ namespace DG.Tweening
     {
         public static T SetEase<T>(this T tween, Ease ease) where T : Tween
         {
-            if (tween != null && !tween.killed)
-            {
-                tween.ease = ease;
-            }
+            tween.ease = ease;
             return tween;
         }
 
@@ -42,29 +40,20 @@ namespace DG.Tweening
 
         public static T SetLoops<T>(this T tween, int loops, LoopType loopType) where T : Tween
         {
-            if (tween != null && !tween.killed && !tween.started)
-            {
-                tween.loops = loops < 0 ? -1 : Math.Max(loops, 1);
-                tween.loopType = loopType;
-            }
+            tween.loops = loops;
+            tween.loopType = loopType;
             return tween;
         }
 
         public static T OnComplete<T>(this T tween, TweenCallback action) where T : Tween
         {
-            if (tween != null && !tween.killed)
-            {
-                tween.onComplete = action;
-            }
+            tween.onComplete = action;
             return tween;
         }
 
         public static T OnStart<T>(this T tween, TweenCallback action) where T : Tween
         {
-            if (tween != null && !tween.killed)
-            {
-                tween.onStart = action;
-            }
+            tween.onStart = action;
             return tween;
         }
 
@@ -118,11 +107,6 @@ namespace DG.Tweening
             });
         }
 
-        public static Tweener DOScale(this Transform target, float endValue, float duration)
-        {
-            return target.DOScale(new Vector3(endValue, endValue, endValue), duration);
-        }
-
         public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
         {
             return new Tweener(target, duration, () =>
@@ -167,7 +151,7 @@ namespace DG.Tweening
                 return s =>
                 {
                     Vector3 p = Lerp(from, endValue, s);
-                    float u = Math.Clamp(s, 0f, 1f) * Math.Max(numJumps, 1);
+                    float u = s * numJumps;
                     u -= MathF.Floor(u);
                     p.y += jumpPower * 4f * u * (1f - u);
                     target.position = p;
@@ -175,7 +159,7 @@ namespace DG.Tweening
             });
         }
 
-        public static Tweener DOPunchScale(this Transform target, Vector3 punch, float duration, int vibrato = 10, float elasticity = 1f)
+        public static Tweener DOPunchScale(this Transform target, Vector3 punch, float duration, int vibrato, float elasticity)
         {
             return new Tweener(target, duration, () =>
             {
@@ -184,7 +168,7 @@ namespace DG.Tweening
             });
         }
 
-        public static Tweener DOPunchRotation(this Transform target, Vector3 punch, float duration, int vibrato = 10, float elasticity = 1f)
+        public static Tweener DOPunchRotation(this Transform target, Vector3 punch, float duration, int vibrato, float elasticity)
         {
             return new Tweener(target, duration, () =>
             {
@@ -216,9 +200,9 @@ namespace DG.Tweening
             });
         }
 
-        public static int DOKill(this Component target)
+        public static void DOKill(this Component target)
         {
-            return DOTween.KillTarget(target);
+            DOTween.KillTarget(target);
         }
 
         private static Tweener LocalMoveAxis(Transform target, int axis, float endValue, float duration)
@@ -269,11 +253,7 @@ namespace DG.Tweening
 
         private static float PunchWave(float s, int vibrato, float elasticity)
         {
-            if (s <= 0f || s >= 1f)
-            {
-                return 0f;
-            }
-            float wave = MathF.Sin(2f * MathF.PI * Math.Max(vibrato, 1) * s);
+            float wave = MathF.Sin(2f * MathF.PI * vibrato * s);
             if (wave < 0f)
             {
                 wave *= elasticity;

@@ -17,21 +17,16 @@ namespace DG.Tweening
         private readonly List<Item> items = new List<Item>();
         private float lastStart;
         private int currentLoop;
-        private float currentLocal;
 
         internal Sequence()
         {
-            ease = Ease.Linear;
             DOTween.Register(this);
         }
 
         public Sequence Append(Tween tween)
         {
-            float at = duration;
-            if (Add(at, tween, null))
-            {
-                lastStart = at;
-            }
+            lastStart = duration;
+            Add(duration, tween, null);
             return this;
         }
 
@@ -49,47 +44,32 @@ namespace DG.Tweening
 
         public Sequence AppendInterval(float interval)
         {
-            if (!killed)
-            {
-                lastStart = duration;
-                duration += Math.Max(interval, 0f);
-            }
+            lastStart = duration;
+            duration += Math.Max(interval, 0f);
             return this;
         }
 
         public Sequence AppendCallback(TweenCallback callback)
         {
-            if (Add(duration, null, callback))
-            {
-                lastStart = duration;
-            }
+            lastStart = duration;
+            Add(duration, null, callback);
             return this;
         }
 
-        private bool Add(float at, Tween tween, TweenCallback callback)
+        private void Add(float at, Tween tween, TweenCallback callback)
         {
-            if (killed || (tween == null && callback == null))
-            {
-                return false;
-            }
             if (tween != null)
             {
-                if (tween.killed || tween.owner != null || tween == this)
-                {
-                    return false;
-                }
-                tween.owner = this;
                 DOTween.Detach(tween);
                 duration = Math.Max(duration, at + tween.FullDuration);
             }
-            Item item = new Item { start = Math.Max(at, 0f), tween = tween, callback = callback };
+            Item item = new Item { start = at, tween = tween, callback = callback };
             int index = items.Count;
             while (index > 0 && items[index - 1].start > item.start)
             {
                 index--;
             }
             items.Insert(index, item);
-            return true;
         }
 
         internal override void Startup()
@@ -98,80 +78,31 @@ namespace DG.Tweening
 
         internal override void Evaluate(int loop, float local)
         {
-            if (loop < currentLoop || (loop == currentLoop && local < currentLocal))
-            {
-                ResetItems();
-                currentLoop = loop;
-            }
             while (currentLoop < loop)
             {
-                Run(currentLoop, duration);
+                Run(duration);
                 if (killed)
                 {
                     return;
                 }
                 currentLoop++;
-                currentLocal = 0f;
-                if (loopType != LoopType.Yoyo)
+                foreach (Item item in items)
                 {
-                    ResetItems();
-                }
-                if (loopType == LoopType.Incremental)
-                {
-                    foreach (Item item in items)
+                    item.pos = -1f;
+                    if (loopType == LoopType.Incremental && item.tween != null)
                     {
-                        if (item.tween != null)
-                        {
-                            item.tween.increments++;
-                        }
+                        item.tween.increments++;
                     }
                 }
             }
-            Run(loop, local);
-            currentLocal = local;
+            Run(local);
         }
 
-        private void ResetItems()
+        private void Run(float local)
         {
-            foreach (Item item in items)
+            for (int i = 0; i < items.Count && !killed; i++)
             {
-                item.pos = -1f;
-            }
-        }
-
-        private void Run(int loop, float local)
-        {
-            Item[] current = items.ToArray();
-            if (loopType == LoopType.Yoyo && loop % 2 == 1)
-            {
-                float back = duration - local;
-                for (int i = current.Length - 1; i >= 0 && !killed; i--)
-                {
-                    Item item = current[i];
-                    if (item.pos < 0f)
-                    {
-                        continue;
-                    }
-                    if (item.callback != null)
-                    {
-                        if (back < item.start)
-                        {
-                            item.pos = -1f;
-                        }
-                        continue;
-                    }
-                    float position = Math.Max(back - item.start, 0f);
-                    if (position < item.pos)
-                    {
-                        item.pos = position;
-                        item.tween.Goto(position);
-                    }
-                }
-                return;
-            }
-            for (int i = 0; i < current.Length && !killed; i++)
-            {
-                Item item = current[i];
+                Item item = items[i];
                 if (local < item.start)
                 {
                     continue;

@@ -30,8 +30,7 @@ namespace DG.Tweening
     {
         Fast,
         FastBeyond360,
-        WorldAxisAdd,
-        LocalAxisAdd
+        WorldAxisAdd
     }
 
     public abstract class Tween
@@ -42,12 +41,9 @@ namespace DG.Tweening
         internal Ease ease = Ease.OutQuad;
         internal TweenCallback onComplete;
         internal TweenCallback onStart;
-        internal Sequence owner;
         internal object target;
         internal bool started;
-        internal bool ended;
         internal bool killed;
-        internal float elapsed;
         internal double clock;
         internal int increments;
 
@@ -63,37 +59,11 @@ namespace DG.Tweening
             }
         }
 
-        internal void KillNow(bool complete)
-        {
-            if (killed)
-            {
-                return;
-            }
-            if (complete)
-            {
-                CompleteNow();
-            }
-            killed = true;
-        }
-
-        internal void CompleteNow()
-        {
-            if (killed || owner != null)
-            {
-                return;
-            }
-            if (!float.IsInfinity(FullDuration))
-            {
-                Goto(FullDuration);
-            }
-            killed = true;
-        }
-
         internal void Advance(float deltaTime)
         {
             clock += deltaTime;
             Goto((float)clock);
-            if (elapsed >= FullDuration)
+            if ((float)clock >= FullDuration)
             {
                 killed = true;
             }
@@ -115,14 +85,10 @@ namespace DG.Tweening
                 }
                 Startup();
                 onStart?.Invoke();
-                if (killed)
-                {
-                    return;
-                }
             }
             float full = FullDuration;
             bool atEnd = time >= full;
-            elapsed = atEnd ? full : Math.Max(time, 0f);
+            float elapsed = atEnd ? full : time;
             int loop;
             float local;
             if (full <= 0f)
@@ -145,20 +111,10 @@ namespace DG.Tweening
                 local = Math.Clamp(elapsed - loop * duration, 0f, duration);
             }
             Evaluate(loop, local);
-            if (killed)
+            if (killed || !atEnd)
             {
                 return;
             }
-            if (!atEnd)
-            {
-                ended = false;
-                return;
-            }
-            if (ended)
-            {
-                return;
-            }
-            ended = true;
             onComplete?.Invoke();
         }
 
@@ -243,29 +199,22 @@ namespace DG.Tweening
 
         internal static void Tick(float deltaTime)
         {
-            Tween[] current = tweens.ToArray();
-            foreach (Tween tween in current)
+            foreach (Tween tween in tweens.ToArray())
             {
-                if (!tween.killed && tween.owner == null)
-                {
-                    tween.Advance(deltaTime);
-                }
+                tween.Advance(deltaTime);
             }
-            tweens.RemoveAll(t => t.killed || t.owner != null);
+            tweens.RemoveAll(t => t.killed);
         }
 
-        internal static int KillTarget(object target)
+        internal static void KillTarget(object target)
         {
-            int count = 0;
             foreach (Tween tween in tweens)
             {
-                if (!tween.killed && tween.owner == null && ReferenceEquals(tween.target, target))
+                if (ReferenceEquals(tween.target, target))
                 {
                     tween.killed = true;
-                    count++;
                 }
             }
-            return count;
         }
 
         internal static float EaseValue(Ease ease, float t)

@@ -5,7 +5,7 @@ namespace UnityEngine
     {
     }
 
-    public class AudioSource : Behaviour
+    public class AudioSource : Component
     {
         public float volume { get; set; } = 1f;
 
@@ -14,8 +14,6 @@ namespace UnityEngine
         public AudioClip clip { get; set; }
 
         public bool loop { get; set; }
-
-        public bool mute { get; set; }
 
         public bool isPlaying { get; private set; }
 
@@ -35,11 +33,6 @@ namespace UnityEngine
 
         public void PlayOneShot(AudioClip clip)
         {
-            if (Object.IsNull(clip))
-            {
-                Debug.LogWarning("PlayOneShot was called with a null AudioClip.");
-                return;
-            }
             LastOneShot = clip;
             OneShotCount++;
             Debug.Log("sfx: " + clip.name);

@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine: the frame loop (Engine.Step/Reset), lifecycle calls, Time, Screen, Application, Debug.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 
@@ -31,7 +30,7 @@ namespace UnityEngine
                 Component[] snapshot = s_Components.ToArray();
                 foreach (Component component in snapshot)
                 {
-                    if (component is MonoBehaviour behaviour && behaviour.m_Live && !behaviour.m_Started && !behaviour.m_Destroyed)
+                    if (component is MonoBehaviour behaviour && behaviour.m_Live && !behaviour.m_Started)
                     {
                         behaviour.m_Started = true;
                         Call(behaviour, "Start");
@@ -39,7 +38,7 @@ namespace UnityEngine
                 }
                 foreach (Component component in snapshot)
                 {
-                    if (component is MonoBehaviour behaviour && behaviour.m_Live && behaviour.m_Started && !behaviour.m_Destroyed)
+                    if (component is MonoBehaviour behaviour && behaviour.m_Live && behaviour.m_Started)
                     {
                         Call(behaviour, "Update");
                     }
@@ -56,35 +55,12 @@ namespace UnityEngine
 
         public static void Reset()
         {
-            for (int pass = 0; pass < 10 && s_Objects.Count > 0; pass++)
+            foreach (GameObject go in s_Objects.ToArray())
             {
-                foreach (GameObject go in s_Objects.ToArray())
+                if (go.transform.m_Parent == null)
                 {
-                    if (!go.m_Destroyed && go.transform.m_Parent == null)
-                    {
-                        try
-                        {
-                            DestroyNow(go);
-                        }
-                        catch (Exception e)
-                        {
-                            Debug.LogError(e);
-                        }
-                    }
+                    DestroyNow(go);
                 }
-                s_Objects.RemoveAll(o => o.m_Destroyed);
-            }
-            foreach (GameObject go in s_Objects)
-            {
-                go.m_Destroyed = true;
-            }
-            foreach (Component component in s_Components)
-            {
-                component.m_Destroyed = true;
-            }
-            foreach (Coroutine coroutine in s_Coroutines)
-            {
-                coroutine.m_Finished = true;
             }
             s_Objects.Clear();
             s_Components.Clear();
@@ -114,17 +90,6 @@ namespace UnityEngine
 
         internal static Object FindObjectOfType(Type type)
         {
-            if (type == typeof(GameObject))
-            {
-                foreach (GameObject go in s_Objects)
-                {
-                    if (go.activeInHierarchy)
-                    {
-                        return go;
-                    }
-                }
-                return null;
-            }
             foreach (Component component in s_Components)
             {
                 if (type.IsInstanceOfType(component) && !component.m_Destroyed && component.gameObject.activeInHierarchy)
@@ -149,7 +114,7 @@ namespace UnityEngine
 
         internal static void Sync(Component component)
         {
-            if (!(component is MonoBehaviour behaviour) || behaviour.m_GameObject == null || behaviour.m_Destroyed)
+            if (!(component is MonoBehaviour behaviour) || behaviour.m_Destroyed)
             {
                 return;
             }
@@ -158,77 +123,42 @@ namespace UnityEngine
             {
                 behaviour.m_Awoken = true;
                 Call(behaviour, "Awake");
-                active = !behaviour.m_Dying && !behaviour.m_Destroyed && behaviour.m_GameObject.activeInHierarchy;
+                active = !behaviour.m_Dying && behaviour.m_GameObject.activeInHierarchy;
             }
             if (!active)
             {
-                behaviour.StopAllCoroutinesInternal();
+                StopCoroutines(behaviour);
             }
-            bool live = active && behaviour.m_Enabled;
-            if (live && !behaviour.m_Live)
+            if (active && !behaviour.m_Live)
             {
                 behaviour.m_Live = true;
                 Call(behaviour, "OnEnable");
             }
-            else if (!live && behaviour.m_Live)
+            else if (!active && behaviour.m_Live)
             {
                 behaviour.m_Live = false;
                 Call(behaviour, "OnDisable");
             }
         }
 
-        internal static void Call(MonoBehaviour behaviour, string method)
+        internal static void Call(MonoBehaviour behaviour, string method, params object[] args)
         {
             MethodInfo info = FindMethod(behaviour.GetType(), method);
-            if (info == null)
-            {
-                return;
-            }
-            object result = info.Invoke(behaviour, BindingFlags.DoNotWrapExceptions, null, null, null);
-            if (result is IEnumerator routine)
-            {
-                behaviour.StartCoroutine(routine);
-            }
-        }
-
-        internal static void CallTrigger(MonoBehaviour behaviour, Collider other)
-        {
-            MethodInfo info = FindMethod(behaviour.GetType(), "OnTriggerEnter");
             if (info != null)
             {
-                info.Invoke(behaviour, BindingFlags.DoNotWrapExceptions, null, new object[] { other }, null);
+                info.Invoke(behaviour, BindingFlags.DoNotWrapExceptions, null, args, null);
             }
         }
 
         private static MethodInfo FindMethod(Type type, string name)
         {
-            if (s_Methods.TryGetValue((type, name), out MethodInfo cached))
+            if (s_Methods.TryGetValue((type, name), out MethodInfo found))
             {
-                return cached;
+                return found;
             }
-            MethodInfo found = null;
-            for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+            for (Type t = type; found == null && t != typeof(MonoBehaviour); t = t.BaseType)
             {
-                foreach (MethodInfo candidate in t.GetMethods(MethodFlags))
-                {
-                    if (candidate.Name != name || candidate.IsGenericMethodDefinition)
-                    {
-                        continue;
-                    }
-                    ParameterInfo[] parameters = candidate.GetParameters();
-                    bool fits = name == "OnTriggerEnter"
-                        ? parameters.Length == 1 && parameters[0].ParameterType.IsAssignableFrom(typeof(Collider))
-                        : parameters.Length == 0;
-                    if (fits)
-                    {
-                        found = candidate;
-                        break;
-                    }
-                }
-                if (found != null)
-                {
-                    break;
-                }
+                found = t.GetMethod(name, MethodFlags);
             }
             s_Methods[(type, name)] = found;
             return found;
@@ -239,106 +169,43 @@ namespace UnityEngine
             s_Coroutines.Add(coroutine);
         }
 
-        internal static void Advance(Coroutine coroutine)
+        internal static void StopCoroutines(MonoBehaviour owner)
         {
-            while (!coroutine.m_Finished)
+            foreach (Coroutine coroutine in s_Coroutines)
             {
-                IEnumerator top = coroutine.m_Stack.Peek();
-                bool moved;
-                try
+                if (ReferenceEquals(coroutine.m_Owner, owner))
                 {
-                    moved = top.MoveNext();
+                    coroutine.m_Finished = true;
                 }
-                catch
-                {
-                    Finish(coroutine);
-                    throw;
-                }
-                if (coroutine.m_Finished)
-                {
-                    return;
-                }
-                if (!moved)
-                {
-                    coroutine.m_Stack.Pop();
-                    if (coroutine.m_Stack.Count == 0)
-                    {
-                        Finish(coroutine);
-                        return;
-                    }
-                    continue;
-                }
-                object current = top.Current;
-                coroutine.m_YieldFrame = s_Frame;
-                if (current is IEnumerator nested)
-                {
-                    coroutine.m_Stack.Push(nested);
-                    continue;
-                }
-                if (current is Coroutine other)
-                {
-                    if (other.m_Finished)
-                    {
-                        continue;
-                    }
-                    coroutine.m_Wait = Coroutine.Wait.Routine;
-                    coroutine.m_WaitFor = other;
-                    return;
-                }
-                if (current is WaitForSeconds wait)
-                {
-                    coroutine.m_Wait = Coroutine.Wait.Seconds;
-                    coroutine.m_Deadline = Time.s_Time + wait.m_Seconds;
-                    return;
-                }
-                coroutine.m_Wait = Coroutine.Wait.NextFrame;
-                return;
             }
         }
 
-        private static void Finish(Coroutine coroutine)
+        internal static void Advance(Coroutine coroutine)
         {
-            coroutine.m_Finished = true;
-            coroutine.m_Owner.m_Coroutines.Remove(coroutine);
+            bool moved = coroutine.m_Routine.MoveNext();
+            if (coroutine.m_Finished)
+            {
+                return;
+            }
+            if (!moved)
+            {
+                coroutine.m_Finished = true;
+                return;
+            }
+            coroutine.m_YieldFrame = s_Frame;
+            coroutine.m_Deadline = coroutine.m_Routine.Current is WaitForSeconds wait ? Time.s_Time + wait.m_Seconds : 0;
         }
 
         private static void RunCoroutines()
         {
             foreach (Coroutine coroutine in s_Coroutines.ToArray())
             {
-                if (coroutine.m_Finished || !IsReady(coroutine))
+                if (!coroutine.m_Finished && s_Frame > coroutine.m_YieldFrame && Time.s_Time >= coroutine.m_Deadline - 1e-6)
                 {
-                    continue;
-                }
-                Advance(coroutine);
-            }
-            bool resumed = true;
-            while (resumed)
-            {
-                resumed = false;
-                foreach (Coroutine coroutine in s_Coroutines.ToArray())
-                {
-                    if (!coroutine.m_Finished && coroutine.m_Wait == Coroutine.Wait.Routine && coroutine.m_WaitFor.m_Finished)
-                    {
-                        resumed = true;
-                        Advance(coroutine);
-                    }
+                    Advance(coroutine);
                 }
             }
             s_Coroutines.RemoveAll(c => c.m_Finished);
-        }
-
-        private static bool IsReady(Coroutine coroutine)
-        {
-            switch (coroutine.m_Wait)
-            {
-                case Coroutine.Wait.Routine:
-                    return coroutine.m_WaitFor.m_Finished;
-                case Coroutine.Wait.Seconds:
-                    return s_Frame > coroutine.m_YieldFrame && Time.s_Time >= coroutine.m_Deadline - 1e-6;
-                default:
-                    return s_Frame > coroutine.m_YieldFrame;
-            }
         }
 
         internal static void QueueDestroy(Object obj)
@@ -379,7 +246,6 @@ namespace UnityEngine
             {
                 MarkDying(go);
                 RefreshHierarchy(go);
-                CallOnDestroy(go);
                 if (go.transform.m_Parent != null)
                 {
                     go.transform.m_Parent.m_Children.Remove(go.transform);
@@ -387,30 +253,13 @@ namespace UnityEngine
                 }
                 MarkDestroyed(go);
             }
-            else if (obj is Transform)
-            {
-                Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
-            }
-            else if (obj is Component component)
-            {
-                component.m_Dying = true;
-                if (component is MonoBehaviour behaviour)
-                {
-                    Sync(behaviour);
-                    if (behaviour.m_Awoken)
-                    {
-                        Call(behaviour, "OnDestroy");
-                    }
-                }
-                if (component.m_GameObject != null)
-                {
-                    component.m_GameObject.m_Components.Remove(component);
-                }
-                component.m_Destroyed = true;
-            }
             else
             {
-                obj.m_Destroyed = true;
+                Component component = (Component)obj;
+                component.m_Dying = true;
+                Sync(component);
+                component.m_GameObject.m_Components.Remove(component);
+                component.m_Destroyed = true;
             }
         }
 
@@ -423,31 +272,12 @@ namespace UnityEngine
             }
         }
 
-        private static void CallOnDestroy(GameObject go)
-        {
-            foreach (Component component in go.m_Components.ToArray())
-            {
-                if (component is MonoBehaviour behaviour && behaviour.m_Awoken && !behaviour.m_Destroyed)
-                {
-                    Call(behaviour, "OnDestroy");
-                }
-            }
-            foreach (Transform child in go.transform.m_Children.ToArray())
-            {
-                CallOnDestroy(child.gameObject);
-            }
-        }
-
         private static void MarkDestroyed(GameObject go)
         {
             go.m_Destroyed = true;
             foreach (Component component in go.m_Components)
             {
                 component.m_Destroyed = true;
-                if (component is MonoBehaviour behaviour)
-                {
-                    behaviour.StopAllCoroutinesInternal();
-                }
             }
             foreach (Transform child in go.transform.m_Children)
             {
@@ -464,11 +294,6 @@ namespace UnityEngine
         public static float deltaTime
         {
             get { return s_DeltaTime; }
-        }
-
-        public static float time
-        {
-            get { return (float)s_Time; }
         }
     }
 
@@ -499,22 +324,7 @@ namespace UnityEngine
     {
         public static void Log(object message)
         {
-            Console.WriteLine(Format(message));
-        }
-
-        public static void LogWarning(object message)
-        {
-            Console.WriteLine("Warning: " + Format(message));
-        }
-
-        public static void LogError(object message)
-        {
-            Console.WriteLine("Error: " + Format(message));
-        }
-
-        private static string Format(object message)
-        {
-            return message == null ? "Null" : message.ToString();
+            Console.WriteLine(message);
         }
     }
 }

@@ -11,19 +11,11 @@ namespace UnityEngine
         private Transform m_Transform;
         private string m_Tag = "Untagged";
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name, params Type[] components)
-            : this(name, HasRectTransform(components) ? new RectTransform() : new Transform())
+            : this(name, Array.IndexOf(components, typeof(RectTransform)) >= 0 ? new RectTransform() : new Transform())
         {
             Engine.RegisterObject(this);
             Engine.RegisterComponent(m_Transform);
-            if (components == null)
-            {
-                return;
-            }
             foreach (Type type in components)
             {
                 if (!typeof(Transform).IsAssignableFrom(type))
@@ -39,11 +31,6 @@ namespace UnityEngine
             m_Transform = transform;
             transform.m_GameObject = this;
             m_Components.Add(transform);
-        }
-
-        private static bool HasRectTransform(Type[] components)
-        {
-            return components != null && Array.IndexOf(components, typeof(RectTransform)) >= 0;
         }
 
         public Transform transform
@@ -97,18 +84,6 @@ namespace UnityEngine
 
         public Component AddComponent(Type componentType)
         {
-            if (componentType == null || !typeof(Component).IsAssignableFrom(componentType) || componentType.IsAbstract)
-            {
-                throw new ArgumentException("Cannot add component of type " + componentType);
-            }
-            if (typeof(Transform).IsAssignableFrom(componentType))
-            {
-                if (componentType == typeof(RectTransform) && !(m_Transform is RectTransform))
-                {
-                    SwapToRectTransform();
-                }
-                return m_Transform;
-            }
             foreach (RequireComponent require in componentType.GetCustomAttributes(typeof(RequireComponent), true))
             {
                 if (GetComponent(require.m_Type) == null)
@@ -122,32 +97,6 @@ namespace UnityEngine
             Engine.RegisterComponent(component);
             Engine.Sync(component);
             return component;
-        }
-
-        private void SwapToRectTransform()
-        {
-            Transform old = m_Transform;
-            RectTransform rect = new RectTransform();
-            rect.m_GameObject = this;
-            rect.localPosition = old.localPosition;
-            rect.localRotation = old.localRotation;
-            rect.localScale = old.localScale;
-            rect.m_Parent = old.m_Parent;
-            if (old.m_Parent != null)
-            {
-                int index = old.m_Parent.m_Children.IndexOf(old);
-                old.m_Parent.m_Children[index] = rect;
-            }
-            foreach (Transform child in old.m_Children)
-            {
-                child.m_Parent = rect;
-                rect.m_Children.Add(child);
-            }
-            old.m_Children.Clear();
-            old.m_Destroyed = true;
-            m_Components[m_Components.IndexOf(old)] = rect;
-            m_Transform = rect;
-            Engine.RegisterComponent(rect);
         }
 
         public T GetComponent<T>()

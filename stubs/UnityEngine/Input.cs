@@ -8,15 +8,12 @@ namespace UnityEngine
     {
         Began,
         Moved,
-        Stationary,
-        Ended,
-        Canceled
+        Ended
     }
 
     public enum KeyCode
     {
-        None = 0,
-        Escape = 27
+        Escape
     }
 
     public struct Touch
@@ -37,12 +34,7 @@ namespace UnityEngine
 
         public static Touch[] touches
         {
-            get { return (Touch[])s_Touches.Clone(); }
-        }
-
-        public static int touchCount
-        {
-            get { return s_Touches.Length; }
+            get { return s_Touches; }
         }
 
         public static bool simulateMouseWithTouches { get; set; }
@@ -54,7 +46,7 @@ namespace UnityEngine
 
         public static void SetTouches(params Touch[] touches)
         {
-            s_PendingTouches = touches == null ? Array.Empty<Touch>() : (Touch[])touches.Clone();
+            s_PendingTouches = touches;
         }
 
         public static void PressKey(KeyCode key)
@@ -66,7 +58,6 @@ namespace UnityEngine
         {
             s_Touches = s_PendingTouches;
             s_PendingTouches = Array.Empty<Touch>();
-            s_Keys.Clear();
             s_Keys.UnionWith(s_PendingKeys);
             s_PendingKeys.Clear();
         }
@@ -80,10 +71,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             s_PendingTouches = Array.Empty<Touch>();
-            s_Touches = Array.Empty<Touch>();
             s_PendingKeys.Clear();
-            s_Keys.Clear();
-            simulateMouseWithTouches = false;
         }
     }
 }

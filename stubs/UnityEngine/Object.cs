@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine: the base Object with fake-null, Instantiate, Destroy and FindObjectOfType.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 
@@ -19,11 +18,6 @@ namespace UnityEngine
         {
             get { return m_Name; }
             set { m_Name = value; }
-        }
-
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            return (T)Cloner.Clone(original, null);
         }
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object
@@ -46,13 +40,6 @@ namespace UnityEngine
             return ReferenceEquals(o, null) || o.m_Destroyed;
         }
 
-        internal virtual Object CloneAsset()
-        {
-            Object copy = (Object)MemberwiseClone();
-            copy.m_Name = m_Name + "(Clone)";
-            return copy;
-        }
-
         public static bool operator ==(Object a, Object b)
         {
             bool aNull = IsNull(a);
@@ -69,11 +56,6 @@ namespace UnityEngine
             return !(a == b);
         }
 
-        public static implicit operator bool(Object o)
-        {
-            return !IsNull(o);
-        }
-
         public override bool Equals(object other)
         {
             if (other != null && !(other is Object))
@@ -87,32 +69,20 @@ namespace UnityEngine
         {
             return m_InstanceId;
         }
-
-        public override string ToString()
-        {
-            return IsNull(this) ? "null" : name + " (" + GetType().FullName + ")";
-        }
     }
 
     internal static class Cloner
     {
         public static Object Clone(Object original, Transform parent)
         {
-            if (Object.IsNull(original))
-            {
-                throw new ArgumentException("The Object you want to instantiate is null.");
-            }
             if (original is GameObject go)
             {
                 return CloneGameObject(go, parent);
             }
-            if (original is Component component)
-            {
-                GameObject copy = CloneGameObject(component.gameObject, parent);
-                int index = component.gameObject.m_Components.IndexOf(component);
-                return copy.m_Components[index];
-            }
-            return original.CloneAsset();
+            Component component = (Component)original;
+            GameObject copy = CloneGameObject(component.gameObject, parent);
+            int index = component.gameObject.m_Components.IndexOf(component);
+            return copy.m_Components[index];
         }
 
         private static GameObject CloneGameObject(GameObject original, Transform parent)
@@ -130,16 +100,8 @@ namespace UnityEngine
             }
 
             Transform t = root.transform;
-            if (!Object.IsNull(parent))
-            {
-                t.m_Parent = parent;
-                parent.m_Children.Add(t);
-            }
-            else
-            {
-                t.localPosition = original.transform.position;
-                t.localRotation = original.transform.rotation;
-            }
+            t.m_Parent = parent;
+            parent.m_Children.Add(t);
 
             Register(root);
             Engine.RefreshHierarchy(root);
@@ -199,72 +161,32 @@ namespace UnityEngine
         private static void CopyFields(Component source, Component target, Dictionary<Object, Object> map)
         {
             const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-            for (Type type = source.GetType(); type != null && !IsEngineBase(type); type = type.BaseType)
+            for (Type type = source.GetType(); type != typeof(MonoBehaviour) && type != typeof(Component); type = type.BaseType)
             {
                 foreach (FieldInfo field in type.GetFields(flags))
                 {
-                    if (typeof(Events.UnityEvent).IsAssignableFrom(field.FieldType))
+                    if (!typeof(Events.UnityEvent).IsAssignableFrom(field.FieldType))
                     {
-                        if (field.GetValue(target) == null)
-                        {
-                            field.SetValue(target, Activator.CreateInstance(field.FieldType));
-                        }
-                        continue;
+                        field.SetValue(target, Remap(field.GetValue(source), map));
                     }
-                    if (typeof(Delegate).IsAssignableFrom(field.FieldType))
-                    {
-                        continue;
-                    }
-                    field.SetValue(target, Remap(field.GetValue(source), map));
                 }
             }
-            if (source is Behaviour behaviour)
-            {
-                ((Behaviour)target).m_Enabled = behaviour.m_Enabled;
-            }
-        }
-
-        private static bool IsEngineBase(Type type)
-        {
-            return type == typeof(MonoBehaviour) || type == typeof(Behaviour) || type == typeof(Component) || type == typeof(Object) || type == typeof(object);
         }
 
         private static object Remap(object value, Dictionary<Object, Object> map)
         {
-            if (value == null)
-            {
-                return null;
-            }
             if (value is Object obj)
             {
                 return map.TryGetValue(obj, out Object mapped) ? mapped : obj;
             }
-            if (value is Array array && array.Rank == 1)
+            if (value is Array array)
             {
-                Type elementType = array.GetType().GetElementType();
-                Array copy = Array.CreateInstance(elementType, array.Length);
-                if (elementType.IsValueType)
+                Array copy = Array.CreateInstance(array.GetType().GetElementType(), array.Length);
+                for (int i = 0; i < array.Length; i++)
                 {
-                    Array.Copy(array, copy, array.Length);
-                }
-                else
-                {
-                    for (int i = 0; i < array.Length; i++)
-                    {
-                        copy.SetValue(Remap(array.GetValue(i), map), i);
-                    }
+                    copy.SetValue(Remap(array.GetValue(i), map), i);
                 }
                 return copy;
-            }
-            Type valueType = value.GetType();
-            if (valueType.IsGenericType && valueType.GetGenericTypeDefinition() == typeof(List<>))
-            {
-                IList list = (IList)Activator.CreateInstance(valueType);
-                foreach (object item in (IList)value)
-                {
-                    list.Add(Remap(item, map));
-                }
-                return list;
             }
             return value;
         }

@@ -6,27 +6,11 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
-
-        internal virtual bool TryGetBox(out Vector3 center, out Vector3 halfSize)
-        {
-            center = Vector3.zero;
-            halfSize = Vector3.zero;
-            return false;
-        }
     }
 
     public class BoxCollider : Collider
     {
-        public Vector3 center { get; set; } = Vector3.zero;
-
         public Vector3 size { get; set; } = Vector3.one;
-
-        internal override bool TryGetBox(out Vector3 center, out Vector3 halfSize)
-        {
-            center = transform.position + this.center;
-            halfSize = new Vector3(Mathf.Abs(size.x), Mathf.Abs(size.y), Mathf.Abs(size.z)) * 0.5f;
-            return true;
-        }
     }
 
     public class Rigidbody : Component
@@ -44,17 +28,12 @@ namespace UnityEngine
 
         internal static void Step()
         {
-            List<Collider> colliders = new List<Collider>();
-            List<Vector3> centers = new List<Vector3>();
-            List<Vector3> halves = new List<Vector3>();
+            List<BoxCollider> colliders = new List<BoxCollider>();
             foreach (Component component in Engine.s_Components)
             {
-                if (component is Collider collider && collider.enabled && !collider.m_Destroyed
-                    && collider.gameObject.activeInHierarchy && collider.TryGetBox(out Vector3 center, out Vector3 half))
+                if (component is BoxCollider collider && collider.enabled && collider.gameObject.activeInHierarchy)
                 {
                     colliders.Add(collider);
-                    centers.Add(center);
-                    halves.Add(half);
                 }
             }
 
@@ -64,7 +43,7 @@ namespace UnityEngine
             {
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
-                    if (ReferenceEquals(colliders[i].gameObject, colliders[j].gameObject) || !Overlaps(centers[i], halves[i], centers[j], halves[j]))
+                    if (!Overlaps(colliders[i], colliders[j]))
                     {
                         continue;
                     }
@@ -93,24 +72,21 @@ namespace UnityEngine
 
         private static void Send(Collider receiver, Collider other)
         {
-            if (receiver.m_Destroyed || other.m_Destroyed)
-            {
-                return;
-            }
             foreach (Component component in receiver.gameObject.m_Components.ToArray())
             {
-                if (component is MonoBehaviour behaviour && !behaviour.m_Destroyed)
+                if (component is MonoBehaviour behaviour)
                 {
-                    Engine.CallTrigger(behaviour, other);
+                    Engine.Call(behaviour, "OnTriggerEnter", other);
                 }
             }
         }
 
-        private static bool Overlaps(Vector3 a, Vector3 ha, Vector3 b, Vector3 hb)
+        private static bool Overlaps(BoxCollider a, BoxCollider b)
         {
-            return Mathf.Abs(a.x - b.x) < ha.x + hb.x
-                && Mathf.Abs(a.y - b.y) < ha.y + hb.y
-                && Mathf.Abs(a.z - b.z) < ha.z + hb.z;
+            Vector3 d = a.transform.position - b.transform.position;
+            return Mathf.Abs(d.x) < (a.size.x + b.size.x) * 0.5f
+                && Mathf.Abs(d.y) < (a.size.y + b.size.y) * 0.5f
+                && Mathf.Abs(d.z) < (a.size.z + b.size.z) * 0.5f;
         }
 
         private static long Key(Collider a, Collider b)

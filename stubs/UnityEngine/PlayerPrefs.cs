@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
-using System.Text;
 using System.Text.Json;
 
 namespace UnityEngine
@@ -21,7 +20,7 @@ namespace UnityEngine
             }
         }
 
-        public static int GetInt(string key, int defaultValue = 0)
+        public static int GetInt(string key, int defaultValue)
         {
             return Values.TryGetValue(key, out object value) && value is int i ? i : defaultValue;
         }
@@ -32,7 +31,7 @@ namespace UnityEngine
             Write();
         }
 
-        public static float GetFloat(string key, float defaultValue = 0f)
+        public static float GetFloat(string key, float defaultValue)
         {
             if (Values.TryGetValue(key, out object value))
             {
@@ -54,38 +53,9 @@ namespace UnityEngine
             Write();
         }
 
-        public static string GetString(string key, string defaultValue = "")
-        {
-            return Values.TryGetValue(key, out object value) && value is string s ? s : defaultValue;
-        }
-
-        public static void SetString(string key, string value)
-        {
-            Values[key] = value ?? "";
-            Write();
-        }
-
-        public static bool HasKey(string key)
-        {
-            return Values.ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            if (Values.Remove(key))
-            {
-                Write();
-            }
-        }
-
         public static void DeleteAll()
         {
             Values.Clear();
-            Write();
-        }
-
-        public static void Save()
-        {
             Write();
         }
 
@@ -114,78 +84,41 @@ namespace UnityEngine
             {
                 return values;
             }
-            try
+            using JsonDocument document = JsonDocument.Parse(File.ReadAllText(path));
+            foreach (JsonProperty property in document.RootElement.EnumerateObject())
             {
-                using JsonDocument document = JsonDocument.Parse(File.ReadAllText(path));
-                foreach (JsonProperty property in document.RootElement.EnumerateObject())
+                JsonElement element = property.Value;
+                if (element.GetRawText().IndexOfAny(new[] { '.', 'e', 'E' }) < 0 && element.TryGetInt32(out int i))
                 {
-                    JsonElement element = property.Value;
-                    if (element.ValueKind == JsonValueKind.String)
-                    {
-                        values[property.Name] = element.GetString();
-                    }
-                    else if (element.ValueKind == JsonValueKind.Number)
-                    {
-                        string raw = element.GetRawText();
-                        if (raw.IndexOfAny(new[] { '.', 'e', 'E' }) < 0 && element.TryGetInt32(out int i))
-                        {
-                            values[property.Name] = i;
-                        }
-                        else
-                        {
-                            values[property.Name] = (float)element.GetDouble();
-                        }
-                    }
+                    values[property.Name] = i;
                 }
-            }
-            catch (Exception e) when (e is JsonException || e is IOException || e is InvalidOperationException)
-            {
-                Debug.LogWarning("PlayerPrefs file " + path + " could not be read: " + e.Message);
+                else
+                {
+                    values[property.Name] = (float)element.GetDouble();
+                }
             }
             return values;
         }
 
         private static void Write()
         {
-            string path = FilePath;
-            string directory = Path.GetDirectoryName(path);
-            if (!string.IsNullOrEmpty(directory))
+            using FileStream stream = File.Create(FilePath);
+            using Utf8JsonWriter writer = new Utf8JsonWriter(stream, new JsonWriterOptions { Indented = true });
+            writer.WriteStartObject();
+            foreach (KeyValuePair<string, object> pair in Values)
             {
-                Directory.CreateDirectory(directory);
-            }
-            using MemoryStream stream = new MemoryStream();
-            using (Utf8JsonWriter writer = new Utf8JsonWriter(stream, new JsonWriterOptions { Indented = true }))
-            {
-                writer.WriteStartObject();
-                foreach (KeyValuePair<string, object> pair in Values)
+                writer.WritePropertyName(pair.Key);
+                if (pair.Value is int i)
                 {
-                    writer.WritePropertyName(pair.Key);
-                    switch (pair.Value)
-                    {
-                        case int i:
-                            writer.WriteNumberValue(i);
-                            break;
-                        case float f:
-                            writer.WriteRawValue(FormatFloat(f));
-                            break;
-                        default:
-                            writer.WriteStringValue((string)pair.Value);
-                            break;
-                    }
+                    writer.WriteNumberValue(i);
                 }
-                writer.WriteEndObject();
+                else
+                {
+                    string text = ((float)pair.Value).ToString("R", CultureInfo.InvariantCulture);
+                    writer.WriteRawValue(text.IndexOfAny(new[] { '.', 'E', 'e' }) < 0 ? text + ".0" : text);
+                }
             }
-            File.WriteAllText(path, Encoding.UTF8.GetString(stream.ToArray()));
-        }
-
-        private static string FormatFloat(float f)
-        {
-            if (float.IsNaN(f) || float.IsInfinity(f))
-            {
-                return "0.0";
-            }
-            string text = f.ToString("R", CultureInfo.InvariantCulture);
-            return text.IndexOfAny(new[] { '.', 'E', 'e' }) < 0 ? text + ".0" : text;
+            writer.WriteEndObject();
         }
     }
 }

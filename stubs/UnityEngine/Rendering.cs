@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Camera : Behaviour
+    public class Camera : Component
     {
         public float fieldOfView { get; set; } = 60f;
 
@@ -15,8 +15,7 @@ namespace UnityEngine
             {
                 foreach (Component component in Engine.s_Components)
                 {
-                    if (component is Camera camera && !camera.m_Destroyed && camera.enabled
-                        && camera.gameObject.activeInHierarchy && camera.gameObject.CompareTag("MainCamera"))
+                    if (component is Camera camera && camera.gameObject.activeInHierarchy && camera.gameObject.CompareTag("MainCamera"))
                     {
                         return camera;
                     }
@@ -26,10 +25,9 @@ namespace UnityEngine
         }
     }
 
-    [RequireComponent(typeof(RectTransform))]
-    public class Canvas : Behaviour
+    public class Canvas : Component
     {
-        public Camera worldCamera { get; set; }
+        public Camera worldCamera { get; }
     }
 
     public class Shader : Object
@@ -37,10 +35,6 @@ namespace UnityEngine
     }
 
     public class Texture : Object
-    {
-    }
-
-    public class Sprite : Object
     {
     }
 
@@ -52,7 +46,6 @@ namespace UnityEngine
         public Material(Shader shader)
         {
             this.shader = shader;
-            m_Colors["_Color"] = Color.white;
         }
 
         public Material(Material source)
@@ -64,18 +57,6 @@ namespace UnityEngine
         }
 
         public Shader shader { get; set; }
-
-        public Color color
-        {
-            get { return GetColor("_Color"); }
-            set { SetColor("_Color", value); }
-        }
-
-        public Texture mainTexture
-        {
-            get { return GetTexture("_MainTex"); }
-            set { SetTexture("_MainTex", value); }
-        }
 
         public void SetTexture(string name, Texture value)
         {
@@ -96,36 +77,24 @@ namespace UnityEngine
         {
             return m_Colors.TryGetValue(name, out Color value) ? value : Color.clear;
         }
-
-        internal override Object CloneAsset()
-        {
-            return new Material(this) { name = name + "(Clone)" };
-        }
     }
 
-    public class Renderer : Component
+    public class MeshRenderer : Component
     {
         public Material sharedMaterial { get; set; }
 
         public Material material
         {
-            get { return sharedMaterial; }
             set { sharedMaterial = value; }
         }
     }
 
-    public class MeshRenderer : Renderer
-    {
-    }
-
-    public class SpriteRenderer : Renderer
+    public class SpriteRenderer : Component
     {
         public Color color { get; set; } = Color.white;
-
-        public Sprite sprite { get; set; }
     }
 
-    public class TrailRenderer : Renderer
+    public class TrailRenderer : Component
     {
         public void Clear()
         {

@@ -43,7 +43,6 @@ namespace UnityEngine
 
         public Vector3 eulerAngles
         {
-            get { return rotation.eulerAngles; }
             set { rotation = Quaternion.Euler(value); }
         }
 
@@ -56,7 +55,6 @@ namespace UnityEngine
         public Transform parent
         {
             get { return m_Parent; }
-            set { SetParent(value, true); }
         }
 
         public int childCount
@@ -76,18 +74,6 @@ namespace UnityEngine
 
         public void SetParent(Transform parent, bool worldPositionStays)
         {
-            if (IsNull(parent))
-            {
-                parent = null;
-            }
-            for (Transform t = parent; t != null; t = t.m_Parent)
-            {
-                if (t == this)
-                {
-                    Debug.LogError("Cannot make a transform a child of itself or of its own child.");
-                    return;
-                }
-            }
             Vector3 worldPosition = position;
             Quaternion worldRotation = rotation;
             if (m_Parent != null)
@@ -95,28 +81,19 @@ namespace UnityEngine
                 m_Parent.m_Children.Remove(this);
             }
             m_Parent = parent;
-            if (parent != null)
-            {
-                parent.m_Children.Add(this);
-            }
+            parent.m_Children.Add(this);
             if (worldPositionStays)
             {
                 position = worldPosition;
                 rotation = worldRotation;
             }
-            if (m_GameObject != null)
-            {
-                Engine.RefreshHierarchy(m_GameObject);
-            }
+            Engine.RefreshHierarchy(m_GameObject);
         }
 
         public void SetAsLastSibling()
         {
-            if (m_Parent != null)
-            {
-                m_Parent.m_Children.Remove(this);
-                m_Parent.m_Children.Add(this);
-            }
+            m_Parent.m_Children.Remove(this);
+            m_Parent.m_Children.Add(this);
         }
 
         public Vector3 TransformPoint(Vector3 point)
@@ -130,26 +107,14 @@ namespace UnityEngine
         public Vector2 offsetMin { get; set; }
 
         public Vector2 offsetMax { get; set; }
-
-        public Vector2 anchoredPosition
-        {
-            get { return new Vector2(localPosition.x, localPosition.y); }
-            set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
-        }
     }
 
     public static class RectTransformUtility
     {
-        public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
+        public static void ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
         {
-            if (Object.IsNull(rect))
-            {
-                localPoint = Vector2.zero;
-                return false;
-            }
             Vector3 world = rect.position;
             localPoint = new Vector2(screenPoint.x - world.x, screenPoint.y - world.y);
-            return true;
         }
     }
 }

@@ -15,11 +15,6 @@ namespace UnityEngine.Events
             m_Listeners.Add(call);
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            m_Listeners.Remove(call);
-        }
-
         public void RemoveAllListeners()
         {
             m_Listeners.Clear();
@@ -37,10 +32,9 @@ namespace UnityEngine.Events
 
 namespace UnityEngine.UI
 {
-    [RequireComponent(typeof(RectTransform))]
-    public abstract class Graphic : Behaviour
+    public abstract class Graphic : Component
     {
-        public virtual Color color { get; set; } = Color.white;
+        public Color color { get; set; } = Color.white;
     }
 
     public class Text : Graphic
@@ -50,18 +44,10 @@ namespace UnityEngine.UI
 
     public class Image : Graphic
     {
-        public Sprite sprite { get; set; }
-
-        public float fillAmount { get; set; } = 1f;
     }
 
-    [RequireComponent(typeof(RectTransform))]
-    public class Button : Behaviour
+    public class Button : Component
     {
-        public class ButtonClickedEvent : UnityEvent
-        {
-        }
-
-        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+        public UnityEvent onClick { get; } = new UnityEvent();
     }
 }
