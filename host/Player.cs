@@ -44,7 +44,7 @@ public class Player
 
     public void Touch(Vector2 position, TouchPhase phase)
     {
-        Input.SetTouches(new Touch { fingerId = 0, position = position, phase = phase });
+        Input.SetTouches(new Touch { position = position, phase = phase });
         Engine.Step(FrameTime);
     }
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// A tap on the level complete view closes the views and starts the next level.
+/// A tap on the level complete view closes the views; closing it, by tap or back, starts the next level.
 /// </summary>
 public class LevelCompleteController : BaseController
 {
@@ -11,11 +11,16 @@ public class LevelCompleteController : BaseController
         SetTapAction(TapToContinue);
     }
 
-    private void TapToContinue()
+    public override void Close()
     {
-        GameFlowController.Instance.ViewController.CloseAllViews();
+        base.Close();
         GamePlayController.Instance.LoadData();
         GamePlayController.Instance.SetCameraView();
         GamePlayController.Instance.GameStart();
+    }
+
+    private void TapToContinue()
+    {
+        GameFlowController.Instance.ViewController.CloseAllViews();
     }
 }

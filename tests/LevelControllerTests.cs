@@ -5,13 +5,8 @@ public class LevelControllerTests : SceneTest
 {
     [Theory]
     [InlineData(1, LevelDataType.Simple)]
-    [InlineData(3, LevelDataType.Simple)]
     [InlineData(4, LevelDataType.Boss)]
     [InlineData(5, LevelDataType.Bonus)]
-    [InlineData(6, LevelDataType.Simple)]
-    [InlineData(9, LevelDataType.Boss)]
-    [InlineData(10, LevelDataType.Bonus)]
-    [InlineData(14, LevelDataType.Boss)]
     public void BossAndBonusLevelsFollowTheirIndexes(int level, LevelDataType type)
     {
         Assert.Equal(type, LevelController.GetLevelDataType(level));

@@ -137,6 +137,7 @@ public class PlayTests : SceneTest
         Assert.Equal(2, GamePlayData.CurrenLevelModel.levelId);
         Assert.Equal(1, GamePlayData.CurrentStage);
         Assert.Equal("LEVEL 2", Player.Scene.GameRefs.gamePlayViewRefs.m_LevelText.text);
+        Assert.False(Player.Scene.GameRefs.gamePlayViewRefs.m_Hand.activeInHierarchy);
 
         StartScene();
         StartPlay();

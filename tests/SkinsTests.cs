@@ -35,7 +35,7 @@ public class SkinsTests : SceneTest
     }
 
     [Fact]
-    public void BuyWithTooFewGemsShowsFloaterAndChangesNothing()
+    public void BuyWithTooFewGemsShowsFloaterChangesNothingAndPlayGoesOnAfterClose()
     {
         OpenShopWithGems(30);
 
@@ -47,6 +47,12 @@ public class SkinsTests : SceneTest
         Assert.Equal(30, PlayerData.GemsCount);
         Assert.False(CueBallSkins.Instance.CueBallSkinsCost[3].m_Owned);
         Assert.Equal(1, CueBallSkins.Instance.CurrentSelectedBall);
+
+        Assert.True(Player.Tap("close"));
+        Player.Wait(3f);
+        Player.Swipe(Direction.Up);
+        Player.Wait(2f);
+        Assert.Equal(2, GamePlayData.CurrentStage);
     }
 
     [Fact]

@@ -16,5 +16,6 @@ public class StartTests : SceneTest
         Assert.Equal("..C..", Row(4));
         Assert.Equal("LEVEL 1", Player.Scene.GameRefs.gamePlayViewRefs.m_LevelText.text);
         Assert.True(Player.Scene.GameRefs.gamePlayViewRefs.gameObject.activeSelf);
+        Assert.True(Player.Scene.GameRefs.gamePlayViewRefs.m_Hand.activeInHierarchy);
     }
 }

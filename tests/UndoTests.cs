@@ -68,7 +68,7 @@ public class UndoTests : SceneTest
     }
 
     [Fact]
-    public void BackWithLevelCompleteOpenClosesIt()
+    public void BackWithLevelCompleteOpenStartsNextLevel()
     {
         StartPlay();
         for (int stage = 1; stage <= GameConstants.stagesPerLevel; stage++)
@@ -79,8 +79,11 @@ public class UndoTests : SceneTest
         Assert.NotNull(Player.FindButton("continue"));
 
         Player.Back();
+        Player.Wait(1f);
 
         Assert.Null(Player.FindButton("continue"));
         Assert.False(Player.Scene.GameRefs.viewRefs.QuitViewController.IsOpen());
+        Assert.Equal(2, GamePlayData.CurrenLevelModel.levelId);
+        Assert.Equal(1, GamePlayData.CurrentStage);
     }
 }

@@ -112,7 +112,7 @@ namespace DG.Tweening
                     if (item.pos < 0f)
                     {
                         item.pos = 0f;
-                        item.callback();
+                        DOTween.Run(item.callback);
                     }
                     continue;
                 }

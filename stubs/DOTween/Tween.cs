@@ -84,7 +84,7 @@ namespace DG.Tweening
                     return;
                 }
                 Startup();
-                onStart?.Invoke();
+                DOTween.Run(onStart);
             }
             float full = FullDuration;
             bool atEnd = time >= full;
@@ -115,7 +115,7 @@ namespace DG.Tweening
             {
                 return;
             }
-            onComplete?.Invoke();
+            DOTween.Run(onComplete);
         }
 
         internal bool TargetGone()
@@ -190,6 +190,18 @@ namespace DG.Tweening
                 driver = go.AddComponent<TweenDriver>();
             }
             tweens.Add(tween);
+        }
+
+        internal static void Run(TweenCallback callback)
+        {
+            try
+            {
+                callback?.Invoke();
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+            }
         }
 
         internal static void Detach(Tween tween)

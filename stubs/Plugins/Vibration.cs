@@ -5,7 +5,6 @@ namespace TapticPlugin
 {
     public enum ImpactFeedback
     {
-        Light,
         Medium,
         Heavy
     }

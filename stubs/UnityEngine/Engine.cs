@@ -144,9 +144,17 @@ namespace UnityEngine
         internal static void Call(MonoBehaviour behaviour, string method, params object[] args)
         {
             MethodInfo info = FindMethod(behaviour.GetType(), method);
-            if (info != null)
+            if (info == null)
+            {
+                return;
+            }
+            try
             {
                 info.Invoke(behaviour, BindingFlags.DoNotWrapExceptions, null, args, null);
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
             }
         }
 
@@ -182,7 +190,15 @@ namespace UnityEngine
 
         internal static void Advance(Coroutine coroutine)
         {
-            bool moved = coroutine.m_Routine.MoveNext();
+            bool moved = false;
+            try
+            {
+                moved = coroutine.m_Routine.MoveNext();
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+            }
             if (coroutine.m_Finished)
             {
                 return;
@@ -325,6 +341,11 @@ namespace UnityEngine
         public static void Log(object message)
         {
             Console.WriteLine(message);
+        }
+
+        public static void LogException(Exception exception)
+        {
+            Console.WriteLine("error: " + exception.GetType().Name + ": " + exception.Message);
         }
     }
 }

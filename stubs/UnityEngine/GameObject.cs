@@ -16,13 +16,6 @@ namespace UnityEngine
         {
             Engine.RegisterObject(this);
             Engine.RegisterComponent(m_Transform);
-            foreach (Type type in components)
-            {
-                if (!typeof(Transform).IsAssignableFrom(type))
-                {
-                    AddComponent(type);
-                }
-            }
         }
 
         internal GameObject(string name, Transform transform)

@@ -33,18 +33,7 @@ namespace UnityEngine
 
         public static float GetFloat(string key, float defaultValue)
         {
-            if (Values.TryGetValue(key, out object value))
-            {
-                if (value is float f)
-                {
-                    return f;
-                }
-                if (value is int i)
-                {
-                    return i;
-                }
-            }
-            return defaultValue;
+            return Values.TryGetValue(key, out object value) && value is float f ? f : defaultValue;
         }
 
         public static void SetFloat(string key, float value)

@@ -114,39 +114,12 @@ namespace UnityEngine
 
         public void Play(bool withChildren)
         {
-            SetPlaying(withChildren, true);
+            isPlaying = true;
         }
 
         public void Stop()
         {
-            SetPlaying(true, false);
-        }
-
-        private void SetPlaying(bool withChildren, bool playing)
-        {
-            isPlaying = playing;
-            if (withChildren)
-            {
-                foreach (Transform child in transform.m_Children)
-                {
-                    SetPlayingBelow(child, playing);
-                }
-            }
-        }
-
-        private static void SetPlayingBelow(Transform node, bool playing)
-        {
-            foreach (Component component in node.gameObject.m_Components)
-            {
-                if (component is ParticleSystem system)
-                {
-                    system.isPlaying = playing;
-                }
-            }
-            foreach (Transform child in node.m_Children)
-            {
-                SetPlayingBelow(child, playing);
-            }
+            isPlaying = false;
         }
     }
 }
