@@ -126,6 +126,7 @@ public class BallController : GamePlayStateBaseController
         }
 
         ballDict.Clear();
+        ballRefsDict.Clear();
     }
 
     private void SetUpCueBall()

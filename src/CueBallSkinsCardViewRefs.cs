@@ -27,6 +27,11 @@ public class CueBallSkinsCardViewRefs : MonoBehaviour
         m_CardButton.onClick.AddListener(CardButtonClicked);
     }
 
+    private void OnDestroy()
+    {
+        Destroy(m_BallMaterial);
+    }
+
     public void FillData(CueBallSkinCost cost, Texture texture)
     {
         m_Cost = cost;

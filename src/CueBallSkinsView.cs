@@ -16,6 +16,7 @@ public class CueBallSkinsView
     private CueBallSkinsCardViewRefs m_SelectedCard;
     private CueBallSkinsCardViewRefs m_CurrentBallCard;
     private CueBallSkinsCardViewRefs[] m_CueBallSkinsView;
+    private Sequence m_FloaterSequence;
     public CueBallSkinsView()
     {
     }
@@ -61,6 +62,7 @@ public class CueBallSkinsView
             return;
         }
         UnInitializeEvents();
+        m_FloaterSequence.Kill();
         CueBallSkinsViewRefs temp = m_ViewRefs;
         // Cleared before the tween so a repeated Close does nothing while the slide-out plays. The
         // local copy keeps the object for destruction.
@@ -171,7 +173,8 @@ public class CueBallSkinsView
     public void ShowNotEnoughCoinsFloater()
     {
         m_ViewRefs.m_FloaterText.gameObject.SetActive(true);
-        Sequence s = DOTween.Sequence();
+        m_FloaterSequence.Kill();
+        Sequence s = m_FloaterSequence = DOTween.Sequence();
         // Snaps to Y 0 first so every tap starts from the same place, then rises 100 units over 1
         // s and hides.
         s.Append(m_ViewRefs.m_FloaterText.DOLocalMoveY(0, 0.01f));

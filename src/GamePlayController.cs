@@ -518,9 +518,9 @@ public class GamePlayController : Singleton<GamePlayController>
             case Direction.Down:
                 return levelPattern.Contains(cueBallIndex + currentLevelModel.columns);
             case Direction.Left:
-                return levelPattern.Contains(cueBallIndex - 1);
+                return levelPattern.Contains(cueBallIndex - 1) && cueBallIndex % currentLevelModel.columns != 0;
             case Direction.Right:
-                return levelPattern.Contains(cueBallIndex + 1);
+                return levelPattern.Contains(cueBallIndex + 1) && (cueBallIndex + 1) % currentLevelModel.columns != 0;
             default:
                 return false;
         }
@@ -540,7 +540,7 @@ public class GamePlayController : Singleton<GamePlayController>
     {
         int p2 = Mathf.FloorToInt((float)(cueBallIndex / currentLevelModel.columns));
 
-        int p1 = Mathf.FloorToInt((float)(cueBallIndex / currentLevelModel.columns));
+        int p1 = Mathf.FloorToInt((float)((cueBallIndex - 1) / currentLevelModel.columns));
 
         return (cueBallIndex - 1 >= startIndex && p1 == p2);
     }
@@ -549,7 +549,7 @@ public class GamePlayController : Singleton<GamePlayController>
     {
         int p2 = Mathf.FloorToInt((float)(cueBallIndex / currentLevelModel.columns));
 
-        int p1 = Mathf.FloorToInt((float)(cueBallIndex / currentLevelModel.columns));
+        int p1 = Mathf.FloorToInt((float)((cueBallIndex + 1) / currentLevelModel.columns));
 
         return (cueBallIndex + 1 < endIndex && p1 == p2);
     }
@@ -906,7 +906,7 @@ public class GamePlayController : Singleton<GamePlayController>
                 // The first cell of the row. Example with start 6 and columns 5: the result is 5.
                 // With a ball at 9, cells 5 to 8 are taken.
                 int leftEndIndex = ballStartIndex - reminder;
-                for (int l = leftEndIndex; l < ballEndIndex; l++)
+                for (int l = ballEndIndex - 1; l >= leftEndIndex; l--)
                 {
                     if (blockedIndexList.Contains(l)) break;
                     if (!indexList.Contains(l)) indexList.Add(l);
@@ -923,7 +923,7 @@ public class GamePlayController : Singleton<GamePlayController>
                 int firstIndexOfThatRow = ballStartIndex - GamePlayData.CurrenLevelModel.columns * rowIndex;
                 int downEndIndex = firstIndexOfThatRow;
 
-                for (int m = downEndIndex; m < ballEndIndex; m += GamePlayData.CurrenLevelModel.columns)
+                for (int m = ballEndIndex - GamePlayData.CurrenLevelModel.columns; m >= downEndIndex; m -= GamePlayData.CurrenLevelModel.columns)
                 {
                     if (blockedIndexList.Contains(m)) break;
                     if (!indexList.Contains(m)) indexList.Add(m);

@@ -77,7 +77,7 @@ public class GemController
 
 	void PlayCoinsCollectSound ()
 	{
-		Singleton<SoundController>.Instance.PlaySfx (Sfx.Coin, 0.5f, 1f);
+		Singleton<SoundController>.Instance.PlaySfx (Sfx.Coin, 0.5f, coinCollectSoundPitch);
 		coinCollectSoundPitch += 0.05f;
 	}
 
@@ -107,6 +107,7 @@ public class GemController
 			go.transform.DOKill ();
 			go.SetActive (true);
 			go.transform.localEulerAngles = Vector3.zero;
+			go.transform.localScale = Vector3.one;
 			go.transform.localPosition = new Vector3 (column, 0, -row);
 			GemEventHandler gem = go.GetComponent<GemEventHandler> ();
 			// gemID is the gem's position in activeGemsList, which GemHit uses to find it.

@@ -226,13 +226,17 @@ public class TableController : GamePlayStateBaseController {
 	public void ShowDispenser (bool status) {
         // The flag is stored inverted so later activations match.
         MSPluginManager.Instance.IsBallDispenserRemoved = !status;
-        currentTableRefs.rods.SetActive (status);
+        if (currentTableRefs.rods != null)
+        {
+            currentTableRefs.rods.SetActive (status);
+        }
 	}
 
 	void SetGlowTiles () {
-		// Tiles are rebuilt only when the tile count changes. Otherwise they are reused with alpha
-		// cleared.
-		if (GamePlayData.CurrenLevelModel.columns * GamePlayData.CurrenLevelModel.rows != tilesGlowSpriteDict.Count) {
+		// Tiles are rebuilt only when the tile count or the column count, read off the last tile,
+		// changes. Otherwise they are reused with alpha cleared.
+		if (GamePlayData.CurrenLevelModel.columns * GamePlayData.CurrenLevelModel.rows != tilesGlowSpriteDict.Count
+			|| tilesGlowSpriteDict [tilesGlowSpriteDict.Count - 1].transform.localPosition.x != GamePlayData.CurrenLevelModel.columns - 1) {
 			ReSpawnTilesOnTableChange ();
 		} else {
 			ResetGlows ();

@@ -23,7 +23,7 @@ public class ThumbTrackerController : MonoBehaviour {
                 cursorImage.gameObject.SetActive(true);
             }
 
-            if (touch.phase == TouchPhase.Moved)
+            if (touch.phase == TouchPhase.Began || touch.phase == TouchPhase.Moved)
             {
                 // Converts the screen point to canvas-local space and then back to world space.
                 // For an overlay canvas worldCamera is null, which this utility expects.
@@ -32,7 +32,7 @@ public class ThumbTrackerController : MonoBehaviour {
                 cursorImage.transform.position = mousePos;
             }
 
-            if (touch.phase == TouchPhase.Ended)
+            if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
             {
                 cursorImage.gameObject.SetActive(false);
             }

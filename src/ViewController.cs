@@ -47,8 +47,8 @@ public class ViewController
     }
     private void OnOpenView(Views id, object viewModel = null)
     {
-        // Only opening MainMenu leaves this true, so back on any other single open view closes it
-        // instead of showing the quit prompt.
+        // True only while MainMenu is the top view, so back on any other single open view closes
+        // it instead of showing the quit prompt.
         isMainMenuOpen = id == Views.MainMenu;
         // Each view is instantiated once from Resources "Views/<id>" and cached, so later opens
         // reuse the same instance.
@@ -100,6 +100,7 @@ public class ViewController
         {
             restrictBackButton = false;
             BaseController BaseController = viewStack.Pop();
+            isMainMenuOpen = viewStack.Count > 0 && viewStack.Peek() == mainMenuController;
             BaseController.Close();
         }
     }

@@ -47,7 +47,7 @@ public class ZoningController : Singleton<ZoningController>
 	public void AddZoningData(ZoningData data)
 	{
 		m_ZoningDataList.Add(data);
-		// Recounted on every add so the skip step always matches the list.
+		// Recounted on every add so the all-special check always matches the list.
 		CalculateSpecialLevelZones();
 	}
 
@@ -81,11 +81,9 @@ public class ZoningController : Singleton<ZoningController>
 
 		//If zone is flagged as special zone
 		//call with next level data.
-		if(zoneData.m_TableColors.m_SpecialTable)
+		if(zoneData.m_TableColors.m_SpecialTable && specialZoneLevelCount < m_ZoningDataList.Count)
 		{
-			// Skips ahead by the number of special themes, e.g. with 2 special themes a special
-			// hit at level 5 retries level 7.
-			return FindZoningDataForLevel(level+specialZoneLevelCount);
+			return FindZoningDataForLevel(level+1);
 		}
 		return zoneData;
 	}

@@ -17,7 +17,7 @@ public class ZoningView
 	public void Open()
 	{
 		// Open must run before ApplyZoning, which uses both fields.
-		m_ZoningRefs=Resources.Load<ZoningRefs> ("Zoning");
+		m_ZoningRefs=Object.Instantiate (Resources.Load<ZoningRefs> ("Zoning"));
 		m_MainCamera = Camera.main;
 	}
 

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Reflection;
+using UnityEngine;
 using Xunit;
 
 public class BossBonusTests : SceneTest
@@ -31,6 +32,19 @@ public class BossBonusTests : SceneTest
         Assert.Equal(gems + 2, PlayerData.GemsCount);
         Assert.Equal("oC...", Row(3));
         Assert.Equal("*....", Row(4));
+
+        Player.Swipe(Direction.Left);
+        Player.Wait(2f);
+        PlayToStage(4);
+        Transform gemsContainer = Player.Scene.GameRefs.gameControllerRefs.bonusGemsContainer;
+        for (int i = 0; i < gemsContainer.childCount; i++)
+        {
+            Transform gem = gemsContainer.GetChild(i);
+            if (gem.gameObject.activeSelf)
+            {
+                Assert.Equal(Vector3.one, gem.localScale);
+            }
+        }
     }
 
     [Fact]
@@ -40,7 +54,9 @@ public class BossBonusTests : SceneTest
 
         List<int> cells = GamePlayController.Instance.GetAllIndexesBetweenBalls(35, new List<int> { 33, 4, 11, 28 });
 
-        Assert.Equal(new List<int> { 34, 10, 16, 22, 28, 6, 8, 4 }, cells);
+        Assert.Equal(new List<int> { 34, 10, 16, 22, 28, 4 }, cells);
+        Assert.Equal(new List<int> { 28 }, GamePlayController.Instance.GetAllIndexesBetweenBalls(27, new List<int> { 29 }));
+        Assert.Equal(new List<int> { 27, 21 }, GamePlayController.Instance.GetAllIndexesBetweenBalls(15, new List<int> { 33 }));
     }
 
     [Fact]

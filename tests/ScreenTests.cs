@@ -19,6 +19,11 @@ public class ScreenTests : SceneTest
         Color glow = Player.Scene.Zoning.m_TableTileGlowColor[GamePlayData.CurrenLevelModel.tableId % 2];
         Color tile = Player.Scene.GameRefs.gameControllerRefs.TilesContainer.GetChild(0).GetComponent<SpriteRenderer>().color;
         Assert.Equal(glow.b, tile.b);
+
+        ZoningController.Instance.AddZoningData(data.zones[2]);
+        ZoningController.Instance.AddZoningData(data.zones[2]);
+        ZoningController.Instance.ApplyZoning();
+        Assert.Equal(data.zones[3].m_BackgroundColor, Player.Scene.MainCamera.backgroundColor);
     }
 
     [Fact]

@@ -25,6 +25,11 @@ namespace UnityEngine
             return (T)Cloner.Clone(original, parent);
         }
 
+        public static T Instantiate<T>(T original) where T : Object
+        {
+            return (T)Cloner.Clone(original, null);
+        }
+
         public static void Destroy(Object obj)
         {
             Engine.QueueDestroy(obj);
@@ -101,7 +106,7 @@ namespace UnityEngine
 
             Transform t = root.transform;
             t.m_Parent = parent;
-            parent.m_Children.Add(t);
+            parent?.m_Children.Add(t);
 
             Register(root);
             Engine.RefreshHierarchy(root);
