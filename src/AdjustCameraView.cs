@@ -29,8 +29,8 @@ public class AdjustCameraView : MonoBehaviour
     void UpdateFieldOfView()
     {
         // the scale factor will be 1 if the current resolution dimension area is same as the reference resolution
-        float horScale = Mathf.Log((float)Screen.width / (float)m_ReferenceResolution.x, 2);
-        float verScale = Mathf.Log((float)Screen.height / (float)m_ReferenceResolution.y, 2);
+        float horScale = Mathf.Log(Screen.width / m_ReferenceResolution.x, 2);
+        float verScale = Mathf.Log(Screen.height / m_ReferenceResolution.y, 2);
         // Lerping the base-2 logs blends the two scales geometrically. At 0 only the width counts,
         // at 1 only the height. For example, 768x1024 against 1536x2048 gives a factor of 0.5 and
         // a field of view of 30.

@@ -538,18 +538,18 @@ public class GamePlayController : Singleton<GamePlayController>
 
     bool CanGoLeft()
     {
-        int p2 = Mathf.FloorToInt((float)(cueBallIndex / currentLevelModel.columns));
+        int p2 = Mathf.FloorToInt(cueBallIndex / currentLevelModel.columns);
 
-        int p1 = Mathf.FloorToInt((float)((cueBallIndex - 1) / currentLevelModel.columns));
+        int p1 = Mathf.FloorToInt((cueBallIndex - 1) / currentLevelModel.columns);
 
         return (cueBallIndex - 1 >= startIndex && p1 == p2);
     }
 
     bool CanGoRight()
     {
-        int p2 = Mathf.FloorToInt((float)(cueBallIndex / currentLevelModel.columns));
+        int p2 = Mathf.FloorToInt(cueBallIndex / currentLevelModel.columns);
 
-        int p1 = Mathf.FloorToInt((float)((cueBallIndex + 1) / currentLevelModel.columns));
+        int p1 = Mathf.FloorToInt((cueBallIndex + 1) / currentLevelModel.columns);
 
         return (cueBallIndex + 1 < endIndex && p1 == p2);
     }
@@ -809,18 +809,18 @@ public class GamePlayController : Singleton<GamePlayController>
     {
         int startingPoint = cueBallIndex + startPoint;
 
-        int preValue = Mathf.FloorToInt((float)(cueBallIndex / currentLevelModel.columns));
+        int preValue = Mathf.FloorToInt(cueBallIndex / currentLevelModel.columns);
 
-        int postValue = Mathf.FloorToInt((float)(startingPoint / currentLevelModel.columns));
+        int postValue = Mathf.FloorToInt(startingPoint / currentLevelModel.columns);
 
         while (startingPoint < endIndex && preValue == postValue)
         {
             availablePoints.Add(startingPoint);
             startingPoint += 1;
 
-            preValue = Mathf.FloorToInt((float)(cueBallIndex / currentLevelModel.columns));
+            preValue = Mathf.FloorToInt(cueBallIndex / currentLevelModel.columns);
 
-            postValue = Mathf.FloorToInt((float)(startingPoint / currentLevelModel.columns));
+            postValue = Mathf.FloorToInt(startingPoint / currentLevelModel.columns);
         }
     }
 
@@ -832,18 +832,18 @@ public class GamePlayController : Singleton<GamePlayController>
     {
         int startingPoint = (cueBallIndex - startPoint);
 
-        int preValue = Mathf.FloorToInt((float)(cueBallIndex / currentLevelModel.columns));
+        int preValue = Mathf.FloorToInt(cueBallIndex / currentLevelModel.columns);
 
-        int postValue = Mathf.FloorToInt((float)(startingPoint / currentLevelModel.columns));
+        int postValue = Mathf.FloorToInt(startingPoint / currentLevelModel.columns);
 
         while (startingPoint >= startIndex && preValue == postValue)
         {
             availablePoints.Add(startingPoint);
             startingPoint -= 1;
 
-            preValue = Mathf.FloorToInt((float)(cueBallIndex / currentLevelModel.columns));
+            preValue = Mathf.FloorToInt(cueBallIndex / currentLevelModel.columns);
 
-            postValue = Mathf.FloorToInt((float)(startingPoint / currentLevelModel.columns));
+            postValue = Mathf.FloorToInt(startingPoint / currentLevelModel.columns);
         }
     }
 
@@ -1068,15 +1068,15 @@ public class GamePlayController : Singleton<GamePlayController>
     {
         int startingPoint = cueBallIndex + 1;
 
-        int p2 = Mathf.FloorToInt((float)(cueBallIndex / currentLevelModel.columns));
+        int p2 = Mathf.FloorToInt(cueBallIndex / currentLevelModel.columns);
 
-        int p1 = Mathf.FloorToInt((float)(startingPoint / currentLevelModel.columns));
+        int p1 = Mathf.FloorToInt(startingPoint / currentLevelModel.columns);
 
         while (startingPoint < endIndex && (p1 == p2 && !blockedIndexList.Contains(startingPoint)))
         {
             startingPoint += 1;
-            p2 = Mathf.FloorToInt((float)(cueBallIndex / currentLevelModel.columns));
-            p1 = Mathf.FloorToInt((float)(startingPoint / currentLevelModel.columns));
+            p2 = Mathf.FloorToInt(cueBallIndex / currentLevelModel.columns);
+            p1 = Mathf.FloorToInt(startingPoint / currentLevelModel.columns);
         }
 
         startingPoint -= 1;
@@ -1092,15 +1092,15 @@ public class GamePlayController : Singleton<GamePlayController>
     {
         int startingPoint = cueBallIndex - 1;
 
-        int p2 = Mathf.FloorToInt((float)(cueBallIndex / currentLevelModel.columns));
+        int p2 = Mathf.FloorToInt(cueBallIndex / currentLevelModel.columns);
 
-        int p1 = Mathf.FloorToInt((float)(startingPoint / currentLevelModel.columns));
+        int p1 = Mathf.FloorToInt(startingPoint / currentLevelModel.columns);
 
         while (startingPoint >= startIndex && (p1 == p2 && !blockedIndexList.Contains(startingPoint)))
         {
             startingPoint -= 1;
-            p2 = Mathf.FloorToInt((float)(cueBallIndex / currentLevelModel.columns));
-            p1 = Mathf.FloorToInt((float)(startingPoint / currentLevelModel.columns));
+            p2 = Mathf.FloorToInt(cueBallIndex / currentLevelModel.columns);
+            p1 = Mathf.FloorToInt(startingPoint / currentLevelModel.columns);
         }
 
         startingPoint += 1;

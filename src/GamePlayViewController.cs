@@ -24,7 +24,7 @@ public class GamePlayViewController : BaseController
 		screenSize = Utility.DeviceAspectRatio () * 640;
 		// Width over height: 1080x2340 gives 0.46 and keeps the progress bar where it is, while
 		// 768x1024 gives 0.75 and lifts it 50 units.
-		float phoneOrIpad = (float)Screen.width / (float)Screen.height;
+		float phoneOrIpad = (float)Screen.width / Screen.height;
 		refs = Singleton<GameRefs>.Instance.gamePlayViewRefs;
 		if (phoneOrIpad > 0.55f) {
 			Vector3 refVector = refs.levelProgressContainer.localPosition;

@@ -30,6 +30,6 @@ public static class Utility
 
     public static float DeviceAspectRatio()
     {
-        return (float)Screen.width / (float)Screen.height;
+        return (float)Screen.width / Screen.height;
     }
 }

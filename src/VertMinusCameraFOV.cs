@@ -25,7 +25,7 @@ public class VertMinusCameraFOV : MonoBehaviour
         // measured from it.
         cameraPosition = new Vector3(transform.position.x, transform.position.y, transform.position.z);
 
-        float dx = ((float)designTimeWidth) / ((float)designTimeHeight);
+        float dx = (float)designTimeWidth / designTimeHeight;
         float vFOVInRads = designTimeVerticalFieldOfView * Mathf.Deg2Rad;
         // The horizontal field of view is derived once from the design aspect and stays fixed.
         hFOVInRads = 2f * Mathf.Atan(Mathf.Tan(vFOVInRads / 2f) * dx); // Fixed FOV horizontally
@@ -38,7 +38,7 @@ public class VertMinusCameraFOV : MonoBehaviour
 
     public void UpdateCameraFieldOfView(LevelType type)
     {
-        float ratio = (float)Screen.width/ (float)Screen.height;
+        float ratio = (float)Screen.width / Screen.height;
         // Calculate FOV see https://en.wikipedia.org/wiki/Field_of_view#Cameras
         float vFOVInRads = 2f * Mathf.Atan(Mathf.Tan(hFOVInRads / 2f) / ratio);
 
