@@ -670,10 +670,9 @@ public class GamePlayController : Singleton<GamePlayController>
             if (i == ballsInLineIndexList.Count - 1)
             {
                 // Measured from the cue ball's pre-shot index.
-                int ballDestination = GetBorderPoint(direction);
-                targetIndex = ballDestination;
+                targetIndex = GetBorderPoint(direction);
                 levelPattern.Remove(ballsInLineIndexList[i]);
-                levelPattern.Add((ballDestination));
+                levelPattern.Add(targetIndex);
                 break;
             }
 
@@ -920,8 +919,7 @@ public class GamePlayController : Singleton<GamePlayController>
                 // Equals the column number, which is the top cell of that column. Example with
                 // start 8 and columns 5: the result is 3. With a ball at 18, cells 3, 8 and 13 are
                 // taken.
-                int firstIndexOfThatRow = ballStartIndex - GamePlayData.CurrenLevelModel.columns * rowIndex;
-                int downEndIndex = firstIndexOfThatRow;
+                int downEndIndex = ballStartIndex - GamePlayData.CurrenLevelModel.columns * rowIndex;
 
                 for (int m = ballEndIndex - GamePlayData.CurrenLevelModel.columns; m >= downEndIndex; m -= GamePlayData.CurrenLevelModel.columns)
                 {
@@ -1205,15 +1203,13 @@ public class GamePlayController : Singleton<GamePlayController>
         }
         else
         {
-            int gems = PlayerData.GemsCount;
-            gamePlayViewController.SetGemText(gems);
+            gamePlayViewController.SetGemText(PlayerData.GemsCount);
         }
     }
 
     void GemAnimationComplete()
     {
-        int gems = PlayerData.GemsCount;
-        UpdateGemText(gems);
+        UpdateGemText(PlayerData.GemsCount);
     }
 
     public void UpdateGemText(int gemAmount)
@@ -1231,8 +1227,7 @@ public class GamePlayController : Singleton<GamePlayController>
     {
         PlayerData.GemsCount += 1;
 
-        int gems = PlayerData.GemsCount;
-        UpdateGemText(gems);
+        UpdateGemText(PlayerData.GemsCount);
     }
 
     public void UpdateGemTarget()

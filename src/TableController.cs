@@ -325,8 +325,7 @@ public class TableController : GamePlayStateBaseController {
 		Color c = ZoningController.Instance.GetTileGlowColor ();
 
 		foreach (KeyValuePair<int, SpriteRenderer> kSR in tilesGlowSpriteDict) {
-			Color newC = new Color (c.r, c.g, c.b, 0);
-			kSR.Value.color = newC;
+			kSR.Value.color = new Color (c.r, c.g, c.b, 0);
 		}
 	}
 

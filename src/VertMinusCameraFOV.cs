@@ -70,10 +70,9 @@ public class VertMinusCameraFOV : MonoBehaviour
             transform.DOMove(camPos, .25f).SetEase(Ease.Linear);
             if (ratio >= 0.55f)
             {
-                float multiplier = 12.5f;
                 int rows = GamePlayData.CurrenLevelModel.rows;
                 // Adds one degree per unit of ratio for each row above 8.
-                multiplier = 12.5f + (rows - 8);
+                float multiplier = 12.5f + (rows - 8);
                 fov += ratio * multiplier;
             }
 
