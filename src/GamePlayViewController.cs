@@ -21,7 +21,7 @@ public class GamePlayViewController : BaseController
 
 	public GamePlayViewController ()
 	{
-		screenSize = Utility.DeviceAspectRatio () * 640;
+		screenSize = Utility.DeviceAspectRatio () * GameConstants.canvasWidth;
 		// Width over height: 1080x2340 gives 0.46 and keeps the progress bar where it is, while
 		// 768x1024 gives 0.75 and lifts it 50 units.
 		float phoneOrIpad = (float)Screen.width / Screen.height;

@@ -46,8 +46,8 @@ public class GemController
 		inactivePocketCoinsList = new List<GameObject>();
 		activePocketCoinsList = new List<GameObject>();
 		nextStageWait = new WaitForSeconds(nextStageDelay);
-		// Builds 20 gems and 10 coins up front; both pools grow later only when needed.
-		InstantiateGems (20);
+		// Builds maxGems gems and 10 coins up front; both pools grow later only when needed.
+		InstantiateGems (GameConstants.maxGems);
 		InstantiatePocketCoins(10);
 		InitializeEvents ();
 	}
@@ -57,7 +57,7 @@ public class GemController
 		EventManager.OnGemHit += GemHit;
 	}
 
-	void InstantiateGems (int maxGems = 20)
+	void InstantiateGems (int maxGems = GameConstants.maxGems)
 	{
 		for (int i = 0; i < maxGems; i++) {
 			GameObject go = GameObject.Instantiate (gameControllerRefs.bonusGemPrefab, gameControllerRefs.bonusGemsContainer);
@@ -91,9 +91,9 @@ public class GemController
 	IEnumerator SpawnGemsCR(List<int> indexesList) 
 	{
 		yield return nextStageWait;
-		// Adds Count - 20 gems, so 25 indexes add 5 gems beyond the first 20.
-		if (indexesList.Count >= 20) {
-			InstantiateGems (indexesList.Count - 20);
+		// Adds Count - maxGems gems, so 25 indexes add 5 gems beyond the first 20.
+		if (indexesList.Count >= GameConstants.maxGems) {
+			InstantiateGems (indexesList.Count - GameConstants.maxGems);
 		}
 		coinsRotationRequence.Kill ();
 		coinsRotationRequence = DOTween.Sequence ();

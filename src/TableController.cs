@@ -349,8 +349,7 @@ public class TableController : GamePlayStateBaseController {
 	public void AnimationAllTiles () {
 		Sequence seq = DOTween.Sequence ();
 		float delay = 0.015f;
-		// Equals 130/255.
-		float newAlpha = 0.50980395f;
+		float newAlpha = 130f / 255f;
 
 		int tileCount = GamePlayData.CurrenLevelModel.columns * GamePlayData.CurrenLevelModel.rows;
 
