@@ -15,7 +15,7 @@ public class CueBallSkinsView
     private List<CueBallSkinCost> m_CueBallSkinsCost;
     private CueBallSkinsCardViewRefs m_SelectedCard;
     private CueBallSkinsCardViewRefs m_CurrentBallCard;
-    private CueBallSkinsCardViewRefs[] m_CueBallSkinsView;
+    private CueBallSkinsCardViewRefs[] m_CueBallSkinsCards;
     private Sequence m_FloaterSequence;
     public CueBallSkinsView()
     {
@@ -42,7 +42,7 @@ public class CueBallSkinsView
         m_BallTextures = textures;
         m_CueBallSkinsCost = costs;
         // One card per cost entry in the same order, so card index and skin ID - 1 match.
-        m_CueBallSkinsView = new CueBallSkinsCardViewRefs[m_CueBallSkinsCost.Count];
+        m_CueBallSkinsCards = new CueBallSkinsCardViewRefs[m_CueBallSkinsCost.Count];
         LoadCueBallCards();
         // Selects the starting card before the slide-in, so the panel appears already showing it.
         CardClicked(selectedId);
@@ -85,9 +85,9 @@ public class CueBallSkinsView
 
     private void LoadCueBallCards()
     {
-        for (int i = 0; i < m_CueBallSkinsView.Length; i++)
+        for (int i = 0; i < m_CueBallSkinsCards.Length; i++)
         {
-            m_CueBallSkinsView[i] = CreateCueBallCard(m_CueBallSkinsCost[i]);
+            m_CueBallSkinsCards[i] = CreateCueBallCard(m_CueBallSkinsCost[i]);
         }
     }
 
@@ -131,7 +131,7 @@ public class CueBallSkinsView
         {
             m_SelectedCard.OnCardDeSelected();
         }
-        m_SelectedCard = m_CueBallSkinsView[id - 1];
+        m_SelectedCard = m_CueBallSkinsCards[id - 1];
         m_SelectedCard.OnCardSelected();
 
         // On the first selection after opening, the selected card is also taken as the equipped

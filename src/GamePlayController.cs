@@ -538,20 +538,20 @@ public class GamePlayController : Singleton<GamePlayController>
 
     bool CanGoLeft()
     {
-        int p2 = Mathf.FloorToInt(cueBallIndex / currentLevelModel.columns);
+        int cueBallRow = Mathf.FloorToInt(cueBallIndex / currentLevelModel.columns);
 
-        int p1 = Mathf.FloorToInt((cueBallIndex - 1) / currentLevelModel.columns);
+        int pointRow = Mathf.FloorToInt((cueBallIndex - 1) / currentLevelModel.columns);
 
-        return (cueBallIndex - 1 >= startIndex && p1 == p2);
+        return (cueBallIndex - 1 >= startIndex && pointRow == cueBallRow);
     }
 
     bool CanGoRight()
     {
-        int p2 = Mathf.FloorToInt(cueBallIndex / currentLevelModel.columns);
+        int cueBallRow = Mathf.FloorToInt(cueBallIndex / currentLevelModel.columns);
 
-        int p1 = Mathf.FloorToInt((cueBallIndex + 1) / currentLevelModel.columns);
+        int pointRow = Mathf.FloorToInt((cueBallIndex + 1) / currentLevelModel.columns);
 
-        return (cueBallIndex + 1 < endIndex && p1 == p2);
+        return (cueBallIndex + 1 < endIndex && pointRow == cueBallRow);
     }
 
     /// <summary>
@@ -808,18 +808,18 @@ public class GamePlayController : Singleton<GamePlayController>
     {
         int startingPoint = cueBallIndex + startPoint;
 
-        int preValue = Mathf.FloorToInt(cueBallIndex / currentLevelModel.columns);
+        int cueBallRow = Mathf.FloorToInt(cueBallIndex / currentLevelModel.columns);
 
-        int postValue = Mathf.FloorToInt(startingPoint / currentLevelModel.columns);
+        int pointRow = Mathf.FloorToInt(startingPoint / currentLevelModel.columns);
 
-        while (startingPoint < endIndex && preValue == postValue)
+        while (startingPoint < endIndex && cueBallRow == pointRow)
         {
             availablePoints.Add(startingPoint);
             startingPoint += 1;
 
-            preValue = Mathf.FloorToInt(cueBallIndex / currentLevelModel.columns);
+            cueBallRow = Mathf.FloorToInt(cueBallIndex / currentLevelModel.columns);
 
-            postValue = Mathf.FloorToInt(startingPoint / currentLevelModel.columns);
+            pointRow = Mathf.FloorToInt(startingPoint / currentLevelModel.columns);
         }
     }
 
@@ -831,18 +831,18 @@ public class GamePlayController : Singleton<GamePlayController>
     {
         int startingPoint = (cueBallIndex - startPoint);
 
-        int preValue = Mathf.FloorToInt(cueBallIndex / currentLevelModel.columns);
+        int cueBallRow = Mathf.FloorToInt(cueBallIndex / currentLevelModel.columns);
 
-        int postValue = Mathf.FloorToInt(startingPoint / currentLevelModel.columns);
+        int pointRow = Mathf.FloorToInt(startingPoint / currentLevelModel.columns);
 
-        while (startingPoint >= startIndex && preValue == postValue)
+        while (startingPoint >= startIndex && cueBallRow == pointRow)
         {
             availablePoints.Add(startingPoint);
             startingPoint -= 1;
 
-            preValue = Mathf.FloorToInt(cueBallIndex / currentLevelModel.columns);
+            cueBallRow = Mathf.FloorToInt(cueBallIndex / currentLevelModel.columns);
 
-            postValue = Mathf.FloorToInt(startingPoint / currentLevelModel.columns);
+            pointRow = Mathf.FloorToInt(startingPoint / currentLevelModel.columns);
         }
     }
 
@@ -1066,15 +1066,15 @@ public class GamePlayController : Singleton<GamePlayController>
     {
         int startingPoint = cueBallIndex + 1;
 
-        int p2 = Mathf.FloorToInt(cueBallIndex / currentLevelModel.columns);
+        int cueBallRow = Mathf.FloorToInt(cueBallIndex / currentLevelModel.columns);
 
-        int p1 = Mathf.FloorToInt(startingPoint / currentLevelModel.columns);
+        int pointRow = Mathf.FloorToInt(startingPoint / currentLevelModel.columns);
 
-        while (startingPoint < endIndex && (p1 == p2 && !blockedIndexList.Contains(startingPoint)))
+        while (startingPoint < endIndex && (pointRow == cueBallRow && !blockedIndexList.Contains(startingPoint)))
         {
             startingPoint += 1;
-            p2 = Mathf.FloorToInt(cueBallIndex / currentLevelModel.columns);
-            p1 = Mathf.FloorToInt(startingPoint / currentLevelModel.columns);
+            cueBallRow = Mathf.FloorToInt(cueBallIndex / currentLevelModel.columns);
+            pointRow = Mathf.FloorToInt(startingPoint / currentLevelModel.columns);
         }
 
         startingPoint -= 1;
@@ -1090,15 +1090,15 @@ public class GamePlayController : Singleton<GamePlayController>
     {
         int startingPoint = cueBallIndex - 1;
 
-        int p2 = Mathf.FloorToInt(cueBallIndex / currentLevelModel.columns);
+        int cueBallRow = Mathf.FloorToInt(cueBallIndex / currentLevelModel.columns);
 
-        int p1 = Mathf.FloorToInt(startingPoint / currentLevelModel.columns);
+        int pointRow = Mathf.FloorToInt(startingPoint / currentLevelModel.columns);
 
-        while (startingPoint >= startIndex && (p1 == p2 && !blockedIndexList.Contains(startingPoint)))
+        while (startingPoint >= startIndex && (pointRow == cueBallRow && !blockedIndexList.Contains(startingPoint)))
         {
             startingPoint -= 1;
-            p2 = Mathf.FloorToInt(cueBallIndex / currentLevelModel.columns);
-            p1 = Mathf.FloorToInt(startingPoint / currentLevelModel.columns);
+            cueBallRow = Mathf.FloorToInt(cueBallIndex / currentLevelModel.columns);
+            pointRow = Mathf.FloorToInt(startingPoint / currentLevelModel.columns);
         }
 
         startingPoint += 1;

@@ -395,24 +395,24 @@ public class TableController : GamePlayStateBaseController {
 		for (int i = 0; i < GamePlayData.CurrenLevelModel.ballPotDirectionList.Count; i++) {
 			int pocketIndex = GamePlayData.CurrenLevelModel.pocketIndex [i];
 
-			int autoIndex = pocketIndex / GamePlayData.CurrenLevelModel.columns;
-			int posIndex = pocketIndex % GamePlayData.CurrenLevelModel.columns;
+			int rowIndex = pocketIndex / GamePlayData.CurrenLevelModel.columns;
+			int columnIndex = pocketIndex % GamePlayData.CurrenLevelModel.columns;
 
 			Direction pocketDirection = (Direction) GamePlayData.CurrenLevelModel.ballPotDirectionList [i];
 
 			if (pocketDirection == Direction.Up || pocketDirection == Direction.Down) {
-				currentTableRefs.upPockets [posIndex].SetActive (true);
-				currentTableRefs.upBorders [posIndex].SetActive (false);
+				currentTableRefs.upPockets [columnIndex].SetActive (true);
+				currentTableRefs.upBorders [columnIndex].SetActive (false);
 
-				currentTableRefs.downPockets [posIndex].SetActive (true);
-				currentTableRefs.downBorders [posIndex].SetActive (false);
+				currentTableRefs.downPockets [columnIndex].SetActive (true);
+				currentTableRefs.downBorders [columnIndex].SetActive (false);
 
 			} else if (pocketDirection == Direction.Left || pocketDirection == Direction.Right) {
-				currentTableRefs.leftPockets [autoIndex].SetActive (true);
-				currentTableRefs.leftBorders [autoIndex].SetActive (false);
+				currentTableRefs.leftPockets [rowIndex].SetActive (true);
+				currentTableRefs.leftBorders [rowIndex].SetActive (false);
 
-				currentTableRefs.rightPockets [autoIndex].SetActive (true);
-				currentTableRefs.rightBorders [autoIndex].SetActive (false);
+				currentTableRefs.rightPockets [rowIndex].SetActive (true);
+				currentTableRefs.rightBorders [rowIndex].SetActive (false);
 			}
 		}
 	}
@@ -487,17 +487,17 @@ public class TableController : GamePlayStateBaseController {
 			return true;
 		}
 
-		int autoIndex = index / GamePlayData.CurrenLevelModel.columns;
-		int posIndex = index % GamePlayData.CurrenLevelModel.columns;
+		int rowIndex = index / GamePlayData.CurrenLevelModel.columns;
+		int columnIndex = index % GamePlayData.CurrenLevelModel.columns;
 
 		if (direction == Direction.Up) {
-			return currentTableRefs.upPockets [posIndex].activeSelf;
+			return currentTableRefs.upPockets [columnIndex].activeSelf;
 		} else if (direction == Direction.Down) {
-			return currentTableRefs.downPockets [posIndex].activeSelf;
+			return currentTableRefs.downPockets [columnIndex].activeSelf;
 		} else if (direction == Direction.Left) {
-			return currentTableRefs.leftPockets [autoIndex].activeSelf;
+			return currentTableRefs.leftPockets [rowIndex].activeSelf;
 		} else if (direction == Direction.Right) {
-			return currentTableRefs.rightPockets [autoIndex].activeSelf;
+			return currentTableRefs.rightPockets [rowIndex].activeSelf;
 		}
 
 		return false;

@@ -99,9 +99,9 @@ public class ViewController
         else if (viewStack.Count >= 1)
         {
             restrictBackButton = false;
-            BaseController BaseController = viewStack.Pop();
+            BaseController viewController = viewStack.Pop();
             isMainMenuOpen = viewStack.Count > 0 && viewStack.Peek() == mainMenuController;
-            BaseController.Close();
+            viewController.Close();
         }
     }
     /// <summary>
