@@ -797,17 +797,17 @@ public class BallController : GamePlayStateBaseController
                 cueBallPosX = cueBallUpdateIndex % GamePlayData.CurrenLevelModel.columns;
                 cueBallPosZ = -cueBallUpdateIndex / GamePlayData.CurrenLevelModel.columns;
                 BallRefs ballRefs = Utility.GetValue(ballRefsDict, cueBallUpdateIndex);
-                Transform m_ball = Utility.GetValue(ballDict, cueBallUpdateIndex);
+                Transform ball = Utility.GetValue(ballDict, cueBallUpdateIndex);
                 if (Utility.GetValue(ballRefsDict, cueBallUpdateIndex) != null)
                 {
                     ballRefs = Utility.GetValue(ballRefsDict, cueBallUpdateIndex);
-                    m_ball = Utility.GetValue(ballDict, cueBallUpdateIndex);
+                    ball = Utility.GetValue(ballDict, cueBallUpdateIndex);
                 }
                 else
                 {
                     // No entry sits at the pot index, so the entries parked at index + 1000, +
                     // 2000 and so on are each moved down by 1000. For example, 1012 becomes 12 and
-                    // 2012 becomes 1012. ballRefs and m_ball end up holding the last entry moved.
+                    // 2012 becomes 1012. ballRefs and ball end up holding the last entry moved.
                     int count = 1;
                     int offset = 1000;
                     int new_index = cueBallUpdateIndex + (offset * count);
@@ -818,9 +818,9 @@ public class BallController : GamePlayStateBaseController
                         ballRefsDict.Remove(new_index);
                         ballRefsDict.Add(new_index - offset, ballRefs);
 
-                        m_ball = Utility.GetValue(ballDict, new_index);
+                        ball = Utility.GetValue(ballDict, new_index);
                         ballDict.Remove(new_index);
-                        ballDict.Add(new_index - offset, m_ball);
+                        ballDict.Add(new_index - offset, ball);
 
                         new_index = cueBallUpdateIndex + (offset * count);
                     }
@@ -830,14 +830,14 @@ public class BallController : GamePlayStateBaseController
                 // back to kinematic (the pot animation may have released it), and it is placed at
                 // its cell at zero scale so it can pop back in.
                 ballRefs.innerBall.DOKill();
-                m_ball.DOKill();
+                ball.DOKill();
                 oneStepUnDoMoveTime += 0.2f;
                 ballRefs.innerBall.DOBlendableLocalRotateBy(Vector3.one * -90, 0.1f);
                 ballRefs.ballRB.isKinematic = true;
-                m_ball.localScale = Vector3.zero;
+                ball.localScale = Vector3.zero;
                 ballRefs.innerBall.localPosition = Vector3.up * 0.25f;
-                m_ball.localPosition = new Vector3(cueBallPosX, 0, cueBallPosZ);
-                undoballSequence.Append(m_ball.DOScale(Vector3.one, oneStepUnDoMoveTime).SetEase(Ease.OutBack));
+                ball.localPosition = new Vector3(cueBallPosX, 0, cueBallPosZ);
+                undoballSequence.Append(ball.DOScale(Vector3.one, oneStepUnDoMoveTime).SetEase(Ease.OutBack));
             }
             else
             {
